@@ -1,0 +1,16 @@
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    using GoogleMobileAds.Common;
+
+    // Args passed to the Native Template Ad loaded event.
+    public class CustomNativeEventArgs : EventArgs
+    {
+        public CustomNativeEventArgs() { }
+        /// <summary>
+        /// Stays null until the code raising the event assigns it.
+        /// </summary>
+        public CustomNativeTemplateAd nativeAd { get; set; }
+    }
+}

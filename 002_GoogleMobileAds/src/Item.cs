@@ -1,0 +1,9 @@
+using UnityEngine;
+using DG.Tweening;
+using UnityEngine.SceneManagement;
+public class Item : MonoBehaviour {
+    /// <summary>
+    /// Degrees around the disc; Knife sorts and compares hits by it.
+    /// </summary>
+    public float angle { get; set; }
+}

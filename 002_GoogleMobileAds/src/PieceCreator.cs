@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no fields or methods.
+/// </summary>
+public class PieceCreator
+{
+}

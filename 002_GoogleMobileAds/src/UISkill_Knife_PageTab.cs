@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UISkill_Knife_PageTab : MonoBehaviour
+{
+    public int interval;
+    private int typeCount; // 武器类型数量
+    private List<Sprite> normalIcon = new List<Sprite>();
+    private List<Sprite> checkedIcon = new List<Sprite>();
+    private List<Image> iconObjects = new List<Image>();
+    private GameObject dot;
+    private Sprite skill_normalIcon;
+    private Sprite skill_checkedIcon;
+
+    private void Awake()
+    {
+        skill_checkedIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
+        skill_normalIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
+        SetTypeCount(GetWeaponTypeCount());
+    }
+
+    public int GetWeaponTypeCount()
+    {
+        List<int> list = new List<int>();
+        foreach (WeaponConfig item in TSingleton<Global>.Singleton.m_ConfigManager.weaponConfigs)
+        {
+            if (!list.Contains(item.type))
+            {
+                list.Add(item.type);
+            }
+        }
+        return list.Count;
+    }
+
+    public void SetTypeCount(int count)
+    {
+        iconObjects.Clear();
+        typeCount = count;
+        dot = transform.GetChild(0).gameObject;
+        for (int i = count - 1; i >= 0; i--)
+        {
+            normalIcon.Add(Resources.Load<Sprite>("Art/dot_icon/dot_knife_" + i + "_0"));
+            checkedIcon.Add(Resources.Load<Sprite>("Art/dot_icon/dot_knife_" + i));
+        }
+        for (int j = 0; j < count; j++)
+        {
+            GameObject gameObject = Instantiate(dot, transform);
+            gameObject.SetActive(value: true);
+            Image component = gameObject.GetComponent<Image>();
+            float x = component.rectTransform.anchoredPosition.x - (float)interval * (float)j;
+            float y = component.rectTransform.anchoredPosition.y;
+            component.rectTransform.anchoredPosition = new Vector2(x, y);
+            iconObjects.Add(component);
+        }
+        skill_checkedIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
+        skill_normalIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
+        GameObject gameObject2 = Instantiate(dot, transform);
+        gameObject2.SetActive(value: true);
+        Image component2 = gameObject2.GetComponent<Image>();
+        float x2 = component2.rectTransform.anchoredPosition.x - (float)interval * (float)count;
+        float y2 = component2.rectTransform.anchoredPosition.y;
+        component2.rectTransform.anchoredPosition = new Vector2(x2, y2);
+        iconObjects.Add(component2);
+        CloseAllDot();
+        SelectType(1);
+    }
+
+    public void SelectType(int index)
+    {
+        CloseAllDot();
+        if (index == 0)
+        {
+            iconObjects[typeCount].sprite = skill_checkedIcon;
+            return;
+        }
+        int index2 = typeCount - index;
+        iconObjects[index2].sprite = checkedIcon[index2];
+    }
+
+    private void CloseAllDot()
+    {
+        iconObjects[typeCount].sprite = skill_normalIcon;
+        for (int i = 0; i < typeCount; i++)
+        {
+            iconObjects[i].sprite = normalIcon[i];
+        }
+    }
+}
