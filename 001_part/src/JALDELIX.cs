@@ -99,3 +99,37 @@ enum _LogType{
 		页面跳转日志=8,
 		界面展示日志=10,
 }
+
+/// <summary>
+/// The SDK's shared state: the game's callback, the package data from the server and the log sender.
+/// </summary>
+public static class JALDELIX
+{
+    public static SDKCallback mInf;
+    /// <summary>
+    /// The last package list message, as received.
+    /// </summary>
+    public static string serverControlData = "";
+    /// <summary>
+    /// The package parameters as text, by key.
+    /// </summary>
+    public static Dictionary<string, string> serverDynamicData = new Dictionary<string, string>();
+    public static System.Action<string> _onGotPackageListDataEvent;
+    public static JALDELIXLog log = new JALDELIXLog();
+}
+
+/// <summary>
+/// Hands the SDK's logs to the native layer.
+/// </summary>
+public class JALDELIXLog
+{
+    public void SendPaymentLog(bool isBuyItem, int chargeId, int itemIdFor, int consumePath)
+    {
+        _LogType type = isBuyItem ? _LogType.计费日志 : _LogType.消费日志;
+        Dictionary<string, object> data = new Dictionary<string, object>();
+        data["chargeId"] = chargeId;
+        data["itemId"] = itemIdFor;
+        data["consumePath"] = consumePath;
+        new AndroidJavaClass("com.sdk.log.LogSender").CallStatic("sendLog", (int)type, Json.Serialize(data));
+    }
+}

@@ -161,7 +161,7 @@ class Payment {
             var item = U3DPayConfig.GetPayItem(chargeIds[i]);
             listDic.Add(getPayDic(item));
         }
-        mJava.CallStatic("CheckMulMonthValidate", __Json.Serialize(listDic), callback.name);
+        mJava.CallStatic("CheckMulMonthValidate", MiniJSON.Json.Serialize(listDic), callback.name);
     }
 
     internal void GetChargeDetail(int chargeId, Action<SkuDetails> callback) {
@@ -202,7 +202,7 @@ class Payment {
                 return;
             }
 
-            var dic = __Json.Deserialize(data) as Dictionary<string, object>;
+            var dic = MiniJSON.Json.Deserialize(data) as Dictionary<string, object>;
             if (dic == null)
                 return;
 
@@ -228,7 +228,7 @@ class Payment {
             var item = U3DPayConfig.GetPayItem(chargeIds[i]);
             listDic.Add(getPayDic(item));
         }
-        mJava.CallStatic("GetChargesDetail", __Json.Serialize(listDic), callback.name);
+        mJava.CallStatic("GetChargesDetail", MiniJSON.Json.Serialize(listDic), callback.name);
     }
 
     public void upgardeChargeTo(int chargeIdNew, int chargeIdOld, int itemIdFor, int consumePath, Action<bool> _callback) {
@@ -313,7 +313,7 @@ class Payment {
 
 
     string getPayData(PayItem item) {
-        return __Json.Serialize(getPayDic(item));
+        return MiniJSON.Json.Serialize(getPayDic(item));
     }
 
     public float TotalPay {

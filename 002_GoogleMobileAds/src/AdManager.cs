@@ -2,7 +2,6 @@ using DG.Tweening;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Advertisements;
 
 public enum AD_REWARD_STATUS
 {
@@ -96,7 +95,7 @@ public class AdManager
         }, true);
     }
 
-    public void ShowInterstitialAd(string origin, bool skipCheck = false)
+    public void ShowInterstitialAd(string origin = "", bool skipCheck = false)
     {
        if (!NeedShowBannerOrInterstitial())
         {
@@ -135,12 +134,13 @@ public class AdManager
            
             admobInterstitial.Show();
         }
+        LockIntersitial();
 
 
 
     }
 
-    public void ShowRewardAd(string origin)
+    public void ShowRewardAd(string origin = "")
     {
         adOrigin = origin;
         // Reset before each request so an earlier result is not read as this one.

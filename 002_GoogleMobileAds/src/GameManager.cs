@@ -136,12 +136,12 @@ public class GameManager
         if (Global.GameState == GAME_STATE.OnResurrection)
         {
             // Leaving OnResurrection at once keeps the delayed call from being scheduled every
-            // frame. After 1 s the state becomes OnOver.
+            // frame. After 1 s the continue panel opens; it sets OnOver when the run is not continued.
             Global.GameState = GAME_STATE.OnResurrectioning;
             pieceManager.GetCurrentPiece().pause = true;
             DOVirtual.DelayedCall(1, () =>
              {
-                 Global.GameState = GAME_STATE.OnOver;
+                 UIPanelSwitch.instance.GetMenu(UITool.ResurrectionPanel).SetActive(true);
              });
         }
         if (Global.GameState == GAME_STATE.OnOver)

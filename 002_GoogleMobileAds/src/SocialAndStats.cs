@@ -18,6 +18,7 @@ public class SocialAndStats
 		InitFirebase ();
 		AdjustTrackName.Init ();
 		Umeng.Analytics.Start ();
+		InitEvents ();
 	}
 		
 

@@ -50,12 +50,12 @@ public class UIDefeatedMenuButtonEvent : MonoBehaviour {
         GMGSDK.GMGSDK.ShowAdAndVideo(-2, delegate (bool result, PushType adType, AdPlayResultCode code, int cdTime) {
             if (result)
             {
-                if (adType != PushType.GMG_INTL_HUAWEI_REWARD_VIDEO)
+                if (adType != PushType.Video)
                 {
                     Debug.LogError("");
                     return;
                 }
-                if (code == AdPlayResultCode.NO_AD_BECAUSE_VIP_USER_EVERY_10SECONDS_SHOW_ONCE)
+                if (code == AdPlayResultCode.VIP跳过)
                 {
                     Debug.LogError("当前是VIP用户，不需要播放广告");
                     return;
@@ -84,12 +84,12 @@ public class UIDefeatedMenuButtonEvent : MonoBehaviour {
             GMGSDK.GMGSDK.ShowAdAndVideo(2, delegate (bool result, PushType adType, AdPlayResultCode code, int cdTime) {
                 if (result)
                 {
-                    if (adType != PushType.GMG_INTL_HUAWEI_REWARD_VIDEO)
+                    if (adType != PushType.Video)
                     {
                         Debug.LogError("");
                         return;
                     }
-                    if (code == AdPlayResultCode.NO_AD_BECAUSE_VIP_USER_EVERY_10SECONDS_SHOW_ONCE)
+                    if (code == AdPlayResultCode.VIP跳过)
                     {
                         Debug.LogError("当前是VIP用户，不需要播放广告");
                         return;
@@ -145,12 +145,12 @@ public class UIDefeatedMenuButtonEvent : MonoBehaviour {
         GMGSDK.GMGSDK.ShowAdAndVideo(-2, delegate (bool result, PushType adType, AdPlayResultCode code, int cdTime) {
             if (result)
             {
-                if (adType != PushType.GMG_INTL_HUAWEI_REWARD_VIDEO)
+                if (adType != PushType.Video)
                 {
                     Debug.LogError("");
                     return;
                 }
-                if (code == AdPlayResultCode.NO_AD_BECAUSE_VIP_USER_EVERY_10SECONDS_SHOW_ONCE)
+                if (code == AdPlayResultCode.VIP跳过)
                 {
                     Debug.LogError("当前是VIP用户，不需要播放广告");
                     return;

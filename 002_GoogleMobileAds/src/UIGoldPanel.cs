@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UnityEngine.Advertisements;
 
 /// <summary>
 /// Coin counter and the coin fly-in effects that end at coinObj.

@@ -230,17 +230,17 @@ public class UISkillKnifePanelEvent : MonoBehaviour
             TSingleton<Global>.Singleton.m_SocialAndStats.OnCustomEvent("Reward_skill");
 
             TSingleton<Global>.Singleton.m_AudioManager.PlaySFX(AUDIO_SFX.BOX);
-            GMGSDK.GMGSDK.ShowAdAndVideo(-2, delegate (bool result, GMGSDK.GMGSDK.PushType adType, GMGSDK.GMGSDK.AdPlayResultCode code, int cdTime)
+            GMGSDK.GMGSDK.ShowAdAndVideo(-2, delegate (bool result, PushType adType, AdPlayResultCode code, int cdTime)
             {
                 if (result)
                 {
-                    if (adType != GMGSDK.GMGSDK.PushType.Advertisement)
+                    if (adType != PushType.Video)
                     {
                         Debug.LogError("");
                     }
                     else
                     {
-                        if (code == GMGSDK.GMGSDK.AdPlayResultCode.Vip_play)
+                        if (code == AdPlayResultCode.VIP跳过)
                         {
                             Debug.LogError("当前是VIP用户，还需要播放广告");
                         }
@@ -292,17 +292,17 @@ public class UISkillKnifePanelEvent : MonoBehaviour
         isSkillLottery = false;
         TSingleton<Global>.Singleton.adManager.ShowRewardAd();
         TSingleton<Global>.Singleton.m_SocialAndStats.OnCustomEvent("Weapon_Ad_Coin");
-        GMGSDK.GMGSDK.ShowAdAndVideo(-2, delegate (bool result, GMGSDK.GMGSDK.PushType adType, GMGSDK.GMGSDK.AdPlayResultCode code, int cdTime)
+        GMGSDK.GMGSDK.ShowAdAndVideo(-2, delegate (bool result, PushType adType, AdPlayResultCode code, int cdTime)
         {
             if (result)
             {
-                if (adType != GMGSDK.GMGSDK.PushType.Advertisement)
+                if (adType != PushType.Video)
                 {
                     Debug.LogError("");
                 }
                 else
                 {
-                    if (code == GMGSDK.GMGSDK.AdPlayResultCode.Vip_play)
+                    if (code == AdPlayResultCode.VIP跳过)
                     {
                         Debug.LogError("当前是VIP用户，还需要播放广告");
                     }

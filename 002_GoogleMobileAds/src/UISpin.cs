@@ -213,13 +213,13 @@ public class UISpin : MonoBehaviour
         TSingleton<Global>.Singleton.adManager.ShowRewardAd();
         TSingleton<Global>.Singleton.m_SocialAndStats.OnCustomEvent("Reward_Lottery");
 
-        GMGSDK.ShowAdAndVideo(-2, (result, adType, code, cdTime) =>
+        GMGSDK.GMGSDK.ShowAdAndVideo(-2, (result, adType, code, cdTime) =>
         {
             if (result) //以下判断每种广告类型单独播放结果 
             {
-                if (adType == PushType.AD_REWARD_VIDEO) //奖励视频
+                if (adType == PushType.Video) //奖励视频
                 {
-                    if (code == AdPlayResultCode.PLAY_SUCCESS) //视频播放完成
+                    if (code == AdPlayResultCode.VIP跳过) //VIP 跳过
                     {
                         Debug.LogError("当前是VIP用户无需主要播放广告");
                     }

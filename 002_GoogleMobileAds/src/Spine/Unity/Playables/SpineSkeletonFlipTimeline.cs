@@ -1,5 +1,4 @@
 using Spine.Unity;
-using Spine.Unity.Examples;
 using System;
 using UnityEngine;
 using UnityEngine.Playables;

@@ -1,0 +1,6 @@
+/// <summary>
+/// The full data of a Play Games user, handed to OnPlayGameGlobalListener.OnGetPlayerId.
+/// </summary>
+public class PlayGameUserInfo
+{
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// 主菜单 (MainMenuPanel): play, the skill and weapon menu, the wheel and settings. Each time it shows,
+/// the equipped knife idles on the start screen; the first time in a run, the sign-in menu opens over it.
+/// </summary>
+public class UIMainMenuButtonEvent : MonoBehaviour
+{
+    public UISkillKnifePanelEvent skillKnifePanel;  // the UISkillKnifePanelEvent on SelectSkillPanel
+    public UISpin uiSpin;                           // the UISpin on SpinPanel
+
+    private void OnEnable()
+    {
+        KnifeManager knifeManager = TSingleton<Global>.Singleton.m_GameManager.knifeManager;
+        if (!knifeManager.ExistScreenKnife())
+        {
+            knifeManager.CreateStartScreenKnife();
+        }
+
+        if (UIPanelSwitch.instance.isFirstOpenSinginMenu)
+        {
+            UIPanelSwitch.instance.GetMenu(UITool.SignInMenuPanel).SetActive(true);
+        }
+    }
+
+    public void OnPlayButton()
+    {
+        KnifeManager knifeManager = TSingleton<Global>.Singleton.m_GameManager.knifeManager;
+        if (knifeManager.ExistScreenKnife())
+        {
+            knifeManager.ClearStartScreenKnife();
+        }
+        EventManager.TriggerEvent(EVENT_TYPE.OnGameStart);
+        UIPanelSwitch.instance.PanelSwitch(transform.name, UITool.GameMenuPanel, UIAnEnum.nll);
+    }
+
+    public void OnSkillButton()
+    {
+        skillKnifePanel.OpenMenu(0);
+    }
+
+    public void OnWeaponButton()
+    {
+        skillKnifePanel.OpenMenu(1);
+    }
+
+    public void OnSpinButton()
+    {
+        uiSpin.Show();
+    }
+
+    public void OnSettingButton()
+    {
+        UIPanelSwitch.instance.PanelSwitch(transform.name, UITool.SettingMenuPanel, UIAnEnum.flick);
+    }
+}

@@ -1,0 +1,76 @@
+// Stand-in for the Unity engine (UnityEngine.Events): runtime listeners only.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+        internal abstract void ClearListeners();
+
+        public void RemoveAllListeners()
+        {
+            ClearListeners();
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        private List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            calls.RemoveAll(c => c.Equals(call));
+        }
+
+        // Listeners added or removed while it runs take effect from the next Invoke, as in Unity.
+        public void Invoke()
+        {
+            foreach (UnityAction call in calls.ToArray())
+            {
+                call();
+            }
+        }
+
+        internal override void ClearListeners()
+        {
+            calls.Clear();
+        }
+    }
+
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        private List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            calls.RemoveAll(c => c.Equals(call));
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in calls.ToArray())
+            {
+                call(arg0);
+            }
+        }
+
+        internal override void ClearListeners()
+        {
+            calls.Clear();
+        }
+    }
+}

@@ -1,0 +1,290 @@
+// Stand-in for the Unity engine's player loop: scenes, the frame order, input taps and the object registry.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        public const float FrameStep = 1f / 60f;
+
+        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        static readonly List<string> sceneOrder = new List<string>();
+        static readonly List<GameObject> roots = new List<GameObject>();
+        static string resourcesRoot;
+        static string pendingScene;
+        static bool inFrame;
+        static bool loading;
+        static bool tapPending;
+        internal static string currentScene = "";
+        internal static int defer;
+        internal static bool AssetMode;
+
+        public static Action<string> Output = Console.WriteLine;
+
+        public static string ResourcesRoot
+        {
+            get
+            {
+                if (resourcesRoot == null)
+                {
+                    resourcesRoot = Environment.GetEnvironmentVariable("KNIFE_RESOURCES");
+                    for (var dir = new DirectoryInfo(AppContext.BaseDirectory); resourcesRoot == null && dir != null; dir = dir.Parent)
+                    {
+                        string p = Path.Combine(dir.FullName, "002_GoogleMobileAds", "Resources");
+                        if (Directory.Exists(p))
+                        {
+                            resourcesRoot = p;
+                        }
+                    }
+                }
+                return resourcesRoot;
+            }
+            set
+            {
+                resourcesRoot = value;
+                Resources.ClearCache();
+            }
+        }
+
+        public static void RegisterScene(string name, Action build)
+        {
+            if (!scenes.ContainsKey(name))
+            {
+                sceneOrder.Add(name);
+            }
+            scenes[name] = build;
+        }
+
+        internal static int SceneIndex(string name)
+        {
+            return sceneOrder.IndexOf(name);
+        }
+
+        public static void LoadScene(string name)
+        {
+            if (inFrame || loading)
+            {
+                pendingScene = name;
+                return;
+            }
+            if (!scenes.TryGetValue(name, out Action build))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                return;
+            }
+            loading = true;
+            try
+            {
+                foreach (GameObject go in roots.ToArray())
+                {
+                    if (!go.dontDestroy)
+                    {
+                        DestroyNow(go);
+                    }
+                }
+                currentScene = name;
+                defer++;
+                try
+                {
+                    build();
+                }
+                finally
+                {
+                    defer--;
+                }
+                foreach (GameObject go in roots.ToArray())
+                {
+                    Refresh(go);
+                }
+            }
+            finally
+            {
+                loading = false;
+            }
+            if (pendingScene != null)
+            {
+                string next = pendingScene;
+                pendingScene = null;
+                LoadScene(next);
+            }
+        }
+
+        public static void Step()
+        {
+            inFrame = true;
+            try
+            {
+                Time.Advance(FrameStep);
+                Input.BeginFrame(tapPending);
+                tapPending = false;
+                foreach (Component c in AllLiveComponents())
+                {
+                    if (!c.started && c.awoken && IsRunning(c))
+                    {
+                        c.started = true;
+                        SendTo(c, "Start");
+                    }
+                }
+                foreach (Component c in AllLiveComponents())
+                {
+                    if (c.started && IsRunning(c))
+                    {
+                        SendTo(c, "Update");
+                    }
+                }
+                RunCoroutines();
+                RunInvokes();
+                Physics2D.Simulate(Time.deltaTime);
+                foreach (Component c in AllLiveComponents())
+                {
+                    if (c.started && IsRunning(c))
+                    {
+                        SendTo(c, "LateUpdate");
+                    }
+                }
+                DG.Tweening.DOTween.Tick(Time.deltaTime, Time.unscaledDeltaTime);
+                RunDestroyQueue();
+            }
+            finally
+            {
+                inFrame = false;
+            }
+            if (pendingScene != null)
+            {
+                string next = pendingScene;
+                pendingScene = null;
+                LoadScene(next);
+            }
+            Input.EndFrame();
+        }
+
+        public static void Wait(float seconds)
+        {
+            int n = (int)Math.Round(seconds / FrameStep);
+            for (int i = 0; i < n; i++)
+            {
+                Step();
+            }
+        }
+
+        public static void Tap()
+        {
+            tapPending = true;
+        }
+
+        public static GameObject FindPath(string path)
+        {
+            int slash = path.IndexOf('/');
+            string first = slash < 0 ? path : path.Substring(0, slash);
+            foreach (GameObject root in Roots())
+            {
+                if (root.name == first)
+                {
+                    Transform t = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
+                    if (t != null)
+                    {
+                        return t.gameObject;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public static IEnumerable<GameObject> Roots()
+        {
+            return roots.FindAll(go => !go.destroyed);
+        }
+
+        public static void Reset()
+        {
+            foreach (GameObject go in roots.ToArray())
+            {
+                MarkDestroyed(go);
+            }
+            roots.Clear();
+            destroyQueue.Clear();
+            coroutines.Clear();
+            invokes.Clear();
+            Physics2D.pairs.Clear();
+            Resources.ClearCache();
+            PlayerPrefs.Unload();
+            pendingScene = null;
+            currentScene = "";
+            inFrame = false;
+            loading = false;
+            tapPending = false;
+            defer = 0;
+            AssetMode = false;
+            Time.ResetAll();
+            Input.BeginFrame(false);
+            Input.EndFrame();
+            DG.Tweening.DOTween.KillAll();
+        }
+
+        internal static void AddRoot(GameObject go)
+        {
+            if (!go.isAsset && !roots.Contains(go))
+            {
+                roots.Add(go);
+            }
+        }
+
+        internal static void RemoveRoot(GameObject go)
+        {
+            roots.Remove(go);
+        }
+
+        internal static int RootIndex(GameObject go)
+        {
+            return roots.IndexOf(go);
+        }
+
+        internal static void MoveRoot(GameObject go, int index)
+        {
+            if (roots.Remove(go))
+            {
+                roots.Insert(Mathf.Clamp(index, 0, roots.Count), go);
+            }
+        }
+
+        static bool IsRunning(Component c)
+        {
+            return !c.destroyed && c.gameObject != null && !c.gameObject.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
+        }
+
+        internal static List<GameObject> AllLive()
+        {
+            var list = new List<GameObject>();
+            foreach (GameObject root in roots.ToArray())
+            {
+                Collect(root, list);
+            }
+            return list;
+        }
+
+        static void Collect(GameObject go, List<GameObject> list)
+        {
+            if (go.destroyed)
+            {
+                return;
+            }
+            list.Add(go);
+            foreach (Transform child in go.transform.children)
+            {
+                Collect(child.gameObject, list);
+            }
+        }
+
+        static List<Component> AllLiveComponents()
+        {
+            var list = new List<Component>();
+            foreach (GameObject go in AllLive())
+            {
+                list.AddRange(go.components);
+            }
+            return list;
+        }
+    }
+}
