@@ -36,6 +36,7 @@ public class UIDefeatedMenuButtonEvent : MonoBehaviour {
         if (score > high)
         {
             Global.Singleton.m_SaveManager.playerData.highscore = new FakeInt(score);
+            Global.Singleton.m_SaveManager.SaveData();
         }
         curtText.text = score.ToString();
         highText.text = Global.Singleton.m_LangManager.GetTranslation("result_1") + " " + Global.Singleton.m_SaveManager.playerData.highscore.GetString();

@@ -83,7 +83,7 @@ public class UISkillKnifePanelEvent : MonoBehaviour
         if(this.uiScrollView.page < TSingleton<Global>.Singleton.m_ConfigManager.weaponCatalogConfigs.Count)
         {
             this.weaponType.text = TSingleton<Global>.Singleton.m_LangManager.GetTranslation(TSingleton<Global>.Singleton.m_ConfigManager.weaponCatalogConfigs[this.uiScrollView.page].desc);
-            this.spinBtn.GetComponentInChildren<Text>().text = TSingleton<Global>.Singleton.m_ConfigManager.weaponCatalogConfigs[this.uiScrollView.page].price.ToString();
+            this.spinBtn.GetComponentInChildren<Text>(true).text = TSingleton<Global>.Singleton.m_ConfigManager.weaponCatalogConfigs[this.uiScrollView.page].price.ToString();
         }
     }
 

@@ -13,7 +13,7 @@ public static class Scenes
     public static readonly string[] Panels =
     {
         "GoldPanel", "MainMenuPanel", "GameMenuPanel", "ResurrectionPanel", "DefeatedMenuPanel", "SelectSkillPanel",
-        "WeaponLottery", "SettingMenuPanel", "SignInMenuPanel", "SpinPanel"
+        "SettingMenuPanel", "SignInMenuPanel", "SpinPanel", "WeaponLottery"
     };
 
     public static void Register()
@@ -58,10 +58,12 @@ public static class Scenes
         BuildResurrection(canvas);
         GameObject defeated = Ui("DefeatedMenuPanel", canvas, false);
         UISkillKnifePanelEvent skillKnife = Ui<UISkillKnifePanelEvent>("SelectSkillPanel", canvas, false);
-        UILottery lottery = BuildLottery(canvas);
         BuildSettings(canvas);
         BuildSignIn(canvas);
-        UISpin spin = BuildSpin(canvas, lottery);
+        UISpin spin = BuildSpin(canvas);
+        // Last, so that it shows over the menus that open it.
+        UILottery lottery = BuildLottery(canvas);
+        spin.uiLottery = lottery;
         BuildMainMenu(mainMenu, skillKnife, spin);
         BuildDefeated(defeated, lottery);
         BuildSkillKnife(skillKnife, lottery);
@@ -304,11 +306,10 @@ public static class Scenes
         menu.okButton.SetActive(false);
     }
 
-    static UISpin BuildSpin(Transform canvas, UILottery lottery)
+    static UISpin BuildSpin(Transform canvas)
     {
         UISpin spin = Ui<UISpin>("SpinPanel", canvas, false);
         Transform t = spin.transform;
-        spin.uiLottery = lottery;
         spin.circle = Ui("Circle", t);
         spin.item = Ui("Item", spin.circle.transform);
         Label("text", spin.item.transform, "");

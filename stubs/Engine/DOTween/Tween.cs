@@ -81,7 +81,14 @@ namespace DG.Tweening
                 return;
             }
             complete = true;
-            onComplete?.Invoke();
+            try
+            {
+                onComplete?.Invoke();
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogException(e);
+            }
             active = false;
         }
 

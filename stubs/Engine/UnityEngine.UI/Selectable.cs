@@ -53,11 +53,20 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         public RectTransform content;
         public bool horizontal = true;
         public bool vertical = true;
         public Scrollbar horizontalScrollbar;
+
+        // A drag moves the content with the pointer, and the scrollbar with it, a screen width for the whole range.
+        public void OnDrag(PointerEventData eventData)
+        {
+            if (horizontal && horizontalScrollbar != null)
+            {
+                horizontalScrollbar.value -= eventData.delta.x / Screen.width;
+            }
+        }
     }
 }
