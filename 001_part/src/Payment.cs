@@ -48,8 +48,7 @@ class Payment {
 
         var callback = createPayCallback("DoCharge_" + chargeId);
         callback.OnSuccessEvt = delegate(string goodsId) {
-            TodayPay += item.gpPrice;
-            TotalPay += item.gpPrice;
+            onPaySuccess(item);
 
             if (_callback != null)
                 _callback(true);
@@ -84,8 +83,7 @@ class Payment {
 
         var callback = createPayCallback("DoCharge_" + item.chargeId);
         callback.OnSuccessEvt = delegate(string goodsId) {
-            TodayPay += item.gpPrice;
-            TotalPay += item.gpPrice;
+            onPaySuccess(item);
 
             if (_callback != null)
                 _callback(true);

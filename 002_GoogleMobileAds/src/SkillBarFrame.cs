@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// One equip slot on the skill screen. A null skillConfig means the slot is empty.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Horizontal pager: panel 0 holds skills, panels 1 to knifeTypeCount hold weapons of that type,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Keeps the two skill slots matching skillState: 3 means in slot 1, 4 means in slot 2.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using DG.Tweening;
 
 /// <summary>
 /// Shows the equipped weapon's large preview and the two equipped skill icons.

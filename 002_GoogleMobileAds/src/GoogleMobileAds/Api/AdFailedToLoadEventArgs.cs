@@ -2,7 +2,6 @@ using System;
 
 namespace GoogleMobileAds.Api
 {
-    using GoogleMobileAds.Common;
 
     // Defines a failed to load event.
     public class AdFailedToLoadEventArgs : EventArgs

@@ -2,7 +2,6 @@ using System;
 
 namespace GoogleMobileAds.Api
 {
-    using GoogleMobileAds.Common;
 
     // Args passed to the Native Template Ad loaded event.
     public class CustomNativeEventArgs : EventArgs

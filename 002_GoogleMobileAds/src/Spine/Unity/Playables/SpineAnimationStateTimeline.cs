@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.Timeline;
-using Spine.Unity;
 
 namespace Spine.Unity.Playables {
 	
