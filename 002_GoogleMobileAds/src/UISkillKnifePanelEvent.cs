@@ -270,6 +270,7 @@ public class UISkillKnifePanelEvent : MonoBehaviour
                 TSingleton<Global>.Singleton.m_SaveManager.ChangeCoin(-price);
                 uiLottery.ShowWeapon(uiScrollView.page);
                 LoadAll(true);
+                CheckBtnLotteryAvailable(uiScrollView.page);
 
                 TSingleton<Global>.Singleton.m_SocialAndStats.OnFirstEvent("First_WeaponLottery", new Dictionary<string, object>() { { "type", this.uiScrollView.page } });
                 if (this.uiScrollView.page == 1)

@@ -100,6 +100,7 @@ public static class Scenes
         menu.DefBg.gameObject.SetActive(false);
         menu.scoreText = Label("ScoreText", t, "0");
         menu.scoreText.gameObject.AddComponent<ChangingNumber>();
+        Label("LvScore", t, "").gameObject.AddComponent<UILvScore>();
         menu.knifeTitle = Ui("KnifeTitle", t);
         menu.knifeTip = Ui("KnifeTip", t);
         menu.knifeTip.AddComponent<Image>();
@@ -318,6 +319,7 @@ public static class Scenes
         spin.btnSpin = Button(t, "SpinButton", spin.OnClickSpin, "SPIN").gameObject;
         spin.btnBonus = Button(t, "BonusButton", spin.OnClickBonus, "BONUS SPIN").gameObject;
         spin.btnThanks = Button(t, "ThanksButton", spin.OnClickThanks, "THANKS").gameObject;
+        Button(t, "BackButton", spin.Hide, "BACK");
         spin.timer = Label("Timer", t, "");
         return spin;
     }

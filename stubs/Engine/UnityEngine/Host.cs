@@ -127,6 +127,8 @@ namespace UnityEngine
                         SendTo(c, "Start");
                     }
                 }
+                // As in Unity, the physics step and its trigger messages come before Update.
+                Physics2D.Simulate(Time.deltaTime);
                 foreach (Component c in AllLiveComponents())
                 {
                     if (c.started && IsRunning(c))
@@ -136,7 +138,6 @@ namespace UnityEngine
                 }
                 RunCoroutines();
                 RunInvokes();
-                Physics2D.Simulate(Time.deltaTime);
                 foreach (Component c in AllLiveComponents())
                 {
                     if (c.started && IsRunning(c))
