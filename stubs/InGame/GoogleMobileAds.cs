@@ -39,7 +39,6 @@ namespace GoogleMobileAds.Api
     public class AdSize
     {
         public static readonly AdSize Banner = new AdSize("Banner");
-        public static readonly AdSize SmartBanner = new AdSize("SmartBanner");
 
         private readonly string name;
 
@@ -56,7 +55,6 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
         Bottom
     }
 
@@ -84,11 +82,6 @@ namespace GoogleMobileAds.Api
         {
             MobileAds.Record("BannerView.Hide(" + adUnitId + ")");
         }
-
-        public void Destroy()
-        {
-            MobileAds.Record("BannerView.Destroy(" + adUnitId + ")");
-        }
     }
 
     public class InterstitialAd
@@ -96,8 +89,6 @@ namespace GoogleMobileAds.Api
         private readonly string adUnitId;
         private bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
 
         public InterstitialAd(string adUnitId)
@@ -133,8 +124,6 @@ namespace GoogleMobileAds.Api
         private static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
         private bool loaded;
 
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
 
@@ -164,54 +153,13 @@ namespace GoogleMobileAds.Api
         }
     }
 
+    // Only named by the game's own AdLoaderClient and event args.
     public class CustomNativeTemplateAd
     {
-        private readonly string templateId;
-
-        public CustomNativeTemplateAd(string templateId)
-        {
-            this.templateId = templateId;
-        }
-
-        public string GetCustomTemplateId()
-        {
-            return templateId;
-        }
     }
 
     public class AdLoader
     {
-        private readonly string adUnitId;
-
-        private AdLoader(Builder builder)
-        {
-            adUnitId = builder.adUnitId;
-        }
-
-        public void LoadAd(AdRequest request)
-        {
-            MobileAds.Record("AdLoader.LoadAd(" + adUnitId + ")");
-        }
-
-        public class Builder
-        {
-            internal readonly string adUnitId;
-
-            public Builder(string adUnitId)
-            {
-                this.adUnitId = adUnitId;
-            }
-
-            public Builder ForCustomNativeAd(string templateId)
-            {
-                return this;
-            }
-
-            public AdLoader Build()
-            {
-                return new AdLoader(this);
-            }
-        }
     }
 }
 

@@ -43,9 +43,6 @@ namespace Spine
     {
         public EventData Data { get; private set; }
         public float Time { get; private set; }
-        public int Int { get; set; }
-        public float Float { get; set; }
-        public string String { get; set; }
 
         public Event(float time, EventData data)
         {
@@ -85,17 +82,10 @@ namespace Spine
     public class Skeleton
     {
         public SkeletonData Data { get; private set; }
-        public float ScaleX = 1;
 
         public Skeleton(SkeletonData data)
         {
             Data = data;
-        }
-
-        public bool FlipX
-        {
-            get { return ScaleX < 0; }
-            set { ScaleX = value ? -System.Math.Abs(ScaleX) : System.Math.Abs(ScaleX); }
         }
     }
 
@@ -126,11 +116,6 @@ namespace Spine
             TrackEntry entry = new TrackEntry { Animation = animation, Loop = loop, TrackIndex = trackIndex };
             tracks[trackIndex] = entry;
             return entry;
-        }
-
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            return trackIndex < tracks.Count ? tracks[trackIndex] : null;
         }
 
         public void ClearTracks()

@@ -1,17 +1,9 @@
 // Stand-in for the Unity engine (Canvas, SpriteRenderer, ParticleSystem, AudioSource, Light, RectTransformUtility): state only.
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
-    }
-
     public class Canvas : Behaviour
     {
         public int sortingOrder;
-        public RenderMode renderMode;
     }
 
     public static class RectTransformUtility
@@ -58,7 +50,6 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
-        public float volume = 1f;
         public float pitch = 1f;
 
         public bool isPlaying { get; private set; }

@@ -22,7 +22,6 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private string m_Text = "";
-        public int fontSize = 14;
 
         // Null reads back as "", as in Unity.
         public string text
@@ -35,15 +34,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        [SerializeField]
-        private float m_FillAmount = 1f;
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
-        }
-
         // No art is shipped, so a sprite has no size to take.
         public void SetNativeSize()
         {

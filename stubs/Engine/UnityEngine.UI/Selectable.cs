@@ -57,7 +57,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content;
         public bool horizontal = true;
-        public bool vertical = true;
         public Scrollbar horizontalScrollbar;
 
         // A drag moves the content with the pointer, and the scrollbar with it, a screen width for the whole range.

@@ -9,12 +9,6 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal abstract void ClearListeners();
-
-        public void RemoveAllListeners()
-        {
-            ClearListeners();
-        }
     }
 
     public class UnityEvent : UnityEventBase
@@ -39,11 +33,6 @@ namespace UnityEngine.Events
                 call();
             }
         }
-
-        internal override void ClearListeners()
-        {
-            calls.Clear();
-        }
     }
 
     public abstract class UnityEvent<T0> : UnityEventBase
@@ -66,11 +55,6 @@ namespace UnityEngine.Events
             {
                 call(arg0);
             }
-        }
-
-        internal override void ClearListeners()
-        {
-            calls.Clear();
         }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
         public const float FrameStep = 1f / 60f;
 
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly List<string> sceneOrder = new List<string>();
         static readonly List<GameObject> roots = new List<GameObject>();
         static string resourcesRoot;
         static string pendingScene;
@@ -50,16 +49,7 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build)
         {
-            if (!scenes.ContainsKey(name))
-            {
-                sceneOrder.Add(name);
-            }
             scenes[name] = build;
-        }
-
-        internal static int SceneIndex(string name)
-        {
-            return sceneOrder.IndexOf(name);
         }
 
         public static void LoadScene(string name)
@@ -103,6 +93,11 @@ namespace UnityEngine
             {
                 loading = false;
             }
+            LoadPendingScene();
+        }
+
+        static void LoadPendingScene()
+        {
             if (pendingScene != null)
             {
                 string next = pendingScene;
@@ -129,22 +124,10 @@ namespace UnityEngine
                 }
                 // As in Unity, the physics step and its trigger messages come before Update.
                 Physics2D.Simulate(Time.deltaTime);
-                foreach (Component c in AllLiveComponents())
-                {
-                    if (c.started && IsRunning(c))
-                    {
-                        SendTo(c, "Update");
-                    }
-                }
+                SendToStarted("Update");
                 RunCoroutines();
                 RunInvokes();
-                foreach (Component c in AllLiveComponents())
-                {
-                    if (c.started && IsRunning(c))
-                    {
-                        SendTo(c, "LateUpdate");
-                    }
-                }
+                SendToStarted("LateUpdate");
                 DG.Tweening.DOTween.Tick(Time.deltaTime, Time.unscaledDeltaTime);
                 RunDestroyQueue();
             }
@@ -152,13 +135,19 @@ namespace UnityEngine
             {
                 inFrame = false;
             }
-            if (pendingScene != null)
-            {
-                string next = pendingScene;
-                pendingScene = null;
-                LoadScene(next);
-            }
+            LoadPendingScene();
             Input.EndFrame();
+        }
+
+        static void SendToStarted(string message)
+        {
+            foreach (Component c in AllLiveComponents())
+            {
+                if (c.started && IsRunning(c))
+                {
+                    SendTo(c, message);
+                }
+            }
         }
 
         public static void Wait(float seconds)
@@ -235,11 +224,6 @@ namespace UnityEngine
         internal static void RemoveRoot(GameObject go)
         {
             roots.Remove(go);
-        }
-
-        internal static int RootIndex(GameObject go)
-        {
-            return roots.IndexOf(go);
         }
 
         internal static void MoveRoot(GameObject go, int index)

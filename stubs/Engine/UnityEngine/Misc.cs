@@ -7,11 +7,9 @@ namespace UnityEngine
     public static class Time
     {
         internal static double timeD;
-        internal static double unscaledD;
         internal static double realD;
 
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledD;
         public static float realtimeSinceStartup => (float)realD;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
@@ -24,14 +22,13 @@ namespace UnityEngine
             deltaTime = step * timeScale;
             unscaledDeltaTime = step;
             timeD += deltaTime;
-            unscaledD += step;
             realD += step;
             frameCount++;
         }
 
         internal static void ResetAll()
         {
-            timeD = unscaledD = realD = 0;
+            timeD = realD = 0;
             deltaTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             frameCount = 0;
@@ -41,30 +38,17 @@ namespace UnityEngine
     public static class Input
     {
         static bool down;
-        static bool up;
-        static bool wasDown;
-
-        public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-
-        public static int touchCount => 0;
 
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
 
-        public static bool GetMouseButton(int button) => button == 0 && down;
-
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
-
         internal static void BeginFrame(bool tap)
         {
-            up = wasDown;
             down = tap;
         }
 
         internal static void EndFrame()
         {
-            wasDown = down;
             down = false;
-            up = false;
         }
     }
 
@@ -128,7 +112,6 @@ namespace UnityEngine
         static string Text(object message) => message is IFormattable f ? f.ToString(null, CultureInfo.InvariantCulture) : message?.ToString() ?? "Null";
 
         public static void Log(object message) => Host.Output(Text(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Host.Output("[Warning] " + Text(message));
         public static void LogError(object message) => Host.Output("[Error] " + Text(message));
 
@@ -161,20 +144,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        static float aspect => (float)Screen.width / Screen.height;
-
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 d = p - transform.position;
-            return new Vector3((d.x / (orthographicSize * aspect) + 1f) * Screen.width / 2f, (d.y / orthographicSize + 1f) * Screen.height / 2f, d.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x * 2f / Screen.width - 1f) * orthographicSize * aspect, c.y + (p.y * 2f / Screen.height - 1f) * orthographicSize, c.z + p.z);
         }
     }
 
@@ -302,8 +271,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => name != null;
-        public int buildIndex => Host.SceneIndex(name);
     }
 
     public static class SceneManager

@@ -10,50 +10,15 @@ namespace UnityEngine
         Impulse
     }
 
-    public enum RigidbodyType2D
-    {
-        Dynamic,
-        Kinematic,
-        Static
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-    }
-
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
-        public RigidbodyType2D bodyType { get; set; }
-        public bool simulated { get; set; } = true;
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (bodyType == RigidbodyType2D.Dynamic)
-            {
-                velocity += mode == ForceMode2D.Force ? force / mass * Time.fixedDeltaTime : force / mass;
-            }
+            velocity += mode == ForceMode2D.Force ? force / mass * Time.fixedDeltaTime : force / mass;
         }
     }
 
@@ -65,8 +30,6 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
 
         internal Vector2 Center => transform.TransformPoint(offset);
-
-        public virtual Bounds bounds => new Bounds(Center, Vector3.zero);
     }
 
     public class BoxCollider2D : Collider2D
@@ -76,16 +39,6 @@ namespace UnityEngine
         // Half axes in world space: the box is Center ± AxisX ± AxisY.
         internal Vector2 AxisX => (Vector2)transform.TransformPoint(offset + new Vector2(size.x / 2f, 0f)) - Center;
         internal Vector2 AxisY => (Vector2)transform.TransformPoint(offset + new Vector2(0f, size.y / 2f)) - Center;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector2 ax = AxisX;
-                Vector2 ay = AxisY;
-                return new Bounds(Center, new Vector3(2f * (Math.Abs(ax.x) + Math.Abs(ay.x)), 2f * (Math.Abs(ax.y) + Math.Abs(ay.y)), 0f));
-            }
-        }
     }
 
     public class CircleCollider2D : Collider2D
@@ -100,8 +53,6 @@ namespace UnityEngine
                 return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
             }
         }
-
-        public override Bounds bounds => new Bounds(Center, new Vector3(2f * WorldRadius, 2f * WorldRadius, 0f));
     }
 
     public static class Physics2D
@@ -123,14 +74,10 @@ namespace UnityEngine
                     colliders.AddRange(go.GetComponents<Collider2D>());
                 }
             }
-            bodies.RemoveAll(b => !b.simulated || b.bodyType == RigidbodyType2D.Static);
             float maxMove = 0f;
             foreach (Rigidbody2D b in bodies)
             {
-                if (b.bodyType == RigidbodyType2D.Dynamic)
-                {
-                    b.velocity += gravity * b.gravityScale * dt;
-                }
+                b.velocity += gravity * b.gravityScale * dt;
                 maxMove = Math.Max(maxMove, b.velocity.magnitude * dt);
             }
             int n = Math.Min(1000, Math.Max(1, (int)Math.Ceiling(maxMove / MaxSubStep)));
@@ -139,14 +86,9 @@ namespace UnityEngine
             {
                 foreach (Rigidbody2D b in bodies)
                 {
-                    if (!b.destroyed && b.simulated && b.gameObject.activeInHierarchy)
+                    if (!b.destroyed && b.gameObject.activeInHierarchy)
                     {
-                        Transform t = b.transform;
-                        t.position += (Vector3)(b.velocity * h);
-                        if (b.angularVelocity != 0f)
-                        {
-                            t.rotation = Quaternion.Euler(0f, 0f, b.angularVelocity * h) * t.rotation;
-                        }
+                        b.transform.position += (Vector3)(b.velocity * h);
                     }
                 }
                 TestTriggers(colliders);
@@ -193,22 +135,8 @@ namespace UnityEngine
             pairs = current;
             foreach ((Collider2D a, Collider2D b) in entered)
             {
-                Send(a.gameObject, b);
-                Send(b.gameObject, a);
-            }
-        }
-
-        static void Send(GameObject go, Collider2D other)
-        {
-            if (!go.destroyed)
-            {
-                foreach (Component c in go.components.ToArray())
-                {
-                    if (!c.destroyed)
-                    {
-                        Host.SendTo(c, "OnTriggerEnter2D", other);
-                    }
-                }
+                a.gameObject.SendMessage("OnTriggerEnter2D", b, SendMessageOptions.DontRequireReceiver);
+                b.gameObject.SendMessage("OnTriggerEnter2D", a, SendMessageOptions.DontRequireReceiver);
             }
         }
 

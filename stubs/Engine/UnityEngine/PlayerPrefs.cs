@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.PlayerPrefs): int/float/string keys kept in a JSON file.
+// Stand-in for the Unity engine (UnityEngine.PlayerPrefs): float and string keys kept in a JSON file, written on Save.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +27,6 @@ namespace UnityEngine
                     loadedPath = path;
                     if (File.Exists(path) && JsonNode.Parse(File.ReadAllText(path)) is JsonObject o)
                     {
-                        Read(o, "int", n => n.GetValue<int>());
                         Read(o, "float", n => n.GetValue<float>());
                         Read(o, "string", n => n.GetValue<string>());
                     }
@@ -52,53 +51,29 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
-        public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetFloat(string key, float value) => Values[key] = value;
 
-        public static void SetFloat(string key, float value) => Set(key, value);
-
-        public static void SetString(string key, string value) => Set(key, value ?? "");
-
-        static void Set(string key, object value)
-        {
-            Values[key] = value;
-            Save();
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
+        public static void SetString(string key, string value) => Values[key] = value ?? "";
 
         public static void Save()
         {
-            var ints = new JsonObject();
             var floats = new JsonObject();
             var strings = new JsonObject();
             foreach (KeyValuePair<string, object> p in Values)
             {
                 switch (p.Value)
                 {
-                    case int i: ints[p.Key] = i; break;
                     case float f: floats[p.Key] = f; break;
                     default: strings[p.Key] = (string)p.Value; break;
                 }
             }
-            var o = new JsonObject { ["int"] = ints, ["float"] = floats, ["string"] = strings };
+            var o = new JsonObject { ["float"] = floats, ["string"] = strings };
             string dir = Path.GetDirectoryName(Path.GetFullPath(loadedPath));
             Directory.CreateDirectory(dir);
             File.WriteAllText(loadedPath, o.ToJsonString(new System.Text.Json.JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));

@@ -218,7 +218,7 @@ namespace UnityEngine
             {
                 return JsonUtility.Scalar(node, t);
             }
-            if (node is JsonArray a && (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Keyframe) || t == typeof(Rect)))
+            if (node is JsonArray a && (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color) || t == typeof(Keyframe)))
             {
                 float[] f = a.Select(n => n.GetValue<float>()).ToArray();
                 float F(int i, float def) => i < f.Length ? f[i] : def;
@@ -237,10 +237,6 @@ namespace UnityEngine
                 if (t == typeof(Color))
                 {
                     return new Color(F(0, 0f), F(1, 0f), F(2, 0f), F(3, 1f));
-                }
-                if (t == typeof(Rect))
-                {
-                    return new Rect(F(0, 0f), F(1, 0f), F(2, 0f), F(3, 0f));
                 }
                 return new Keyframe(F(0, 0f), F(1, 0f), F(2, 0f), F(3, 0f));
             }

@@ -156,11 +156,6 @@ namespace UnityEngine
 
         List<Transform> Siblings => parentTransform != null ? parentTransform.children : null;
 
-        public int GetSiblingIndex()
-        {
-            return Siblings != null ? Siblings.IndexOf(this) : Host.RootIndex(gameObject);
-        }
-
         void SetSiblingIndex(int index)
         {
             if (Siblings == null)
@@ -176,11 +171,6 @@ namespace UnityEngine
         public void SetAsFirstSibling()
         {
             SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
         }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -238,7 +228,5 @@ namespace UnityEngine
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-
-        public Rect rect => new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y);
     }
 }
