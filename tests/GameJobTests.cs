@@ -76,6 +76,7 @@ public class GameJobTests
         Assert.Contains("GameMenuPanel/ScoreText: 100", Play.Screen());
         Image[] column = Play.Find("MainCanvas/GameMenuPanel/KnifeTitle").GetComponentsInChildren<Image>();
         Assert.Equal(new[] { 4, 1 }, new[] { "knife_notuse", "knife_used" }.Select(s => column.Count(i => i.sprite.name == s)));
+        Assert.False(Play.Printed("Exception"));
     }
 
     [Fact]

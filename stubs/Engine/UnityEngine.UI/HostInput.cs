@@ -28,6 +28,7 @@ namespace UnityEngine
                     h.OnPointerClick(data);
                 }
             });
+            EndOfInputFrame();
             return handled;
         }
 
@@ -46,11 +47,20 @@ namespace UnityEngine
             Send<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
             data.pointerEnter = to;
             Send<IPointerEnterHandler>(Owner<IPointerEnterHandler>(to), h => h.OnPointerEnter(data));
+            EndOfInputFrame();
             Step();
             Send<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
             Send<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
+            EndOfInputFrame();
             Step();
             Send<IPointerExitHandler>(Owner<IPointerExitHandler>(to), h => h.OnPointerExit(data));
+        }
+
+        // Unity's event system sends these in a frame's Update, so what a handler destroys is gone at
+        // that frame's end, before the next physics step.
+        private static void EndOfInputFrame()
+        {
+            RunDestroyQueue();
         }
 
         private static PointerEventData Pointer(GameObject go)
