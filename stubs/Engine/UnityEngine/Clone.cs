@@ -22,7 +22,7 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(AnyInstance))
                     {
-                        if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
                         {
                             list.Add(f);
                         }

@@ -178,7 +178,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                FieldInfo f = FindField(type, p.Key);
+                FieldInfo f = Array.Find(Host.SerializedFields(type), x => x.Name == p.Key);
                 PropertyInfo prop = f == null ? type.GetProperty(p.Key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
                 if (f != null)
                 {
@@ -193,19 +193,6 @@ namespace UnityEngine
                     Debug.LogWarning("Prefab member not found: " + type.Name + "." + p.Key);
                 }
             }
-        }
-
-        static FieldInfo FindField(Type type, string name)
-        {
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
-                {
-                    return f;
-                }
-            }
-            return null;
         }
 
         static object Convert(JsonNode node, Type t, GameObject root)
