@@ -75,7 +75,7 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
         {
             Color from = default;
-            return new Tweener(null, duration, () => from = getter(), e => setter(Lerp(from, endValue, e)));
+            return new Tweener(null, duration, () => from = getter(), e => setter(from + (endValue - from) * e));
         }
 
         public static void KillAll()
@@ -95,11 +95,6 @@ namespace DG.Tweening
         internal static List<Tween> Running()
         {
             return tweens;
-        }
-
-        internal static Color Lerp(Color a, Color b, float e)
-        {
-            return new Color(a.r + (b.r - a.r) * e, a.g + (b.g - a.g) * e, a.b + (b.b - a.b) * e, a.a + (b.a - a.a) * e);
         }
 
         // Tweens created during this frame start advancing with the next one, so a 1.5 s delay

@@ -17,17 +17,13 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             float from = 0;
             return new Tweener(target, duration, () => from = target.position.y, e =>
             {
                 Vector3 v = target.position;
                 v.y = from + (endValue - from) * e;
-                if (snapping)
-                {
-                    v.y = MathF.Round(v.y);
-                }
                 target.position = v;
             });
         }
@@ -122,7 +118,7 @@ namespace DG.Tweening
         public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
         {
             Color from = default;
-            return new Tweener(target, duration, () => from = target.color, e => target.color = DOTween.Lerp(from, endValue, e));
+            return new Tweener(target, duration, () => from = target.color, e => target.color = from + (endValue - from) * e);
         }
     }
 }
