@@ -43,7 +43,7 @@ public static class Commands
 
     static void Click(string path)
     {
-        GameObject go = Find(path);
+        GameObject go = Host.FindPath(path);
         Host.Output((go != null && Host.Click(go) ? "clicked " : "nothing to click at ") + path);
         Host.Step();
     }
@@ -56,8 +56,8 @@ public static class Commands
             Host.Output("unknown command");
             return;
         }
-        GameObject from = Find(paths[0]);
-        GameObject to = Find(paths[1]);
+        GameObject from = Host.FindPath(paths[0]);
+        GameObject to = Host.FindPath(paths[1]);
         if (from == null || to == null || !from.activeInHierarchy || !to.activeInHierarchy)
         {
             Host.Output("nothing to drag at " + (from == null || !from.activeInHierarchy ? paths[0] : paths[1]));
@@ -65,43 +65,6 @@ public static class Commands
         }
         Host.Drag(from, to);
         Host.Output("dragged " + paths[0] + " to " + paths[1]);
-    }
-
-    // Host.FindPath, but trying every child of a repeated name (the menu's weapon pages are all "Panel(Clone)").
-    static GameObject Find(string path)
-    {
-        GameObject found = Host.FindPath(path);
-        if (found != null)
-        {
-            return found;
-        }
-        string[] names = path.Split('/');
-        foreach (GameObject root in Host.Roots())
-        {
-            Transform t = root.name == names[0] ? Find(root.transform, names, 1) : null;
-            if (t != null)
-            {
-                return t.gameObject;
-            }
-        }
-        return null;
-    }
-
-    static Transform Find(Transform t, string[] names, int index)
-    {
-        if (index == names.Length)
-        {
-            return t;
-        }
-        foreach (Transform child in t)
-        {
-            Transform found = child != null && child.name == names[index] ? Find(child, names, index + 1) : null;
-            if (found != null)
-            {
-                return found;
-            }
-        }
-        return null;
     }
 
     // What a player sees: the open panels, every visible text and button, and the game's state.

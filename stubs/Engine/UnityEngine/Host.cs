@@ -164,19 +164,33 @@ namespace UnityEngine
             tapPending = true;
         }
 
+        // Where several children share a name (the menu's weapon pages are all "Panel(Clone)"), each is tried.
         public static GameObject FindPath(string path)
         {
-            int slash = path.IndexOf('/');
-            string first = slash < 0 ? path : path.Substring(0, slash);
+            string[] names = path.Split('/');
             foreach (GameObject root in Roots())
             {
-                if (root.name == first)
+                Transform t = root.name == names[0] ? FindPath(root.transform, names, 1) : null;
+                if (t != null)
                 {
-                    Transform t = slash < 0 ? root.transform : root.transform.Find(path.Substring(slash + 1));
-                    if (t != null)
-                    {
-                        return t.gameObject;
-                    }
+                    return t.gameObject;
+                }
+            }
+            return null;
+        }
+
+        static Transform FindPath(Transform t, string[] names, int index)
+        {
+            if (index == names.Length)
+            {
+                return t;
+            }
+            foreach (Transform child in t)
+            {
+                Transform found = child.name == names[index] ? FindPath(child, names, index + 1) : null;
+                if (found != null)
+                {
+                    return found;
                 }
             }
             return null;
