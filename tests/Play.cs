@@ -52,15 +52,6 @@ public static class Play
         Host.LoadScene("Splash");
     }
 
-    /// <summary>
-    /// A new player past the splash and the sign-in menu, on the main menu.
-    /// </summary>
-    public static void ToMainMenu(bool restart = false)
-    {
-        Start(restart);
-        Run("wait 2.5", "click MainCanvas/SignInMenuPanel/GetButton", "click MainCanvas/SignInMenuPanel/OKButton");
-    }
-
     public static void Run(params string[] commands)
     {
         foreach (string command in commands)

@@ -36,7 +36,6 @@ public class AudioManager
     /// </summary>
     public AudioSource PlaySFX(AUDIO_SFX sfx, bool loop = false)
     {
-        Init();
         AudioClip clip;
         clips.TryGetValue(sfx, out clip);
         if (!loop)

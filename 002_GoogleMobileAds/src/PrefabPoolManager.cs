@@ -50,7 +50,6 @@ public class PrefabPoolManager : TSingleton<PrefabPoolManager>
     /// </summary>
     public GameObject SpawnObject(string name, PREFAB_TYPE type, int count)
     {
-        Init();
         List<GameObject> pool = GetPool(name, type);
         pool.RemoveAll(go => go == null);
         if (pool.Count == 0)
@@ -76,7 +75,6 @@ public class PrefabPoolManager : TSingleton<PrefabPoolManager>
         {
             return;
         }
-        Init();
         obj.SetActive(false);
         obj.transform.SetParent(root.transform);
         GetPool(obj.name, type).Add(obj);
