@@ -110,8 +110,14 @@ public class GameJobTests
     [Fact]
     public void G6_ClearedPiecesAndBossLeadToTheNextStage()
     {
-        // Stage 2: knife_08 (index 7) unlocks with it, and a skill is drawn after it.
-        Steps.StartGame(d => d.schedule = 1);
+        // Stage 2: knife_08 (index 7) unlocks with it, and a skill is drawn after it. The Knives menu is
+        // built before the run.
+        const string knives = "MainCanvas/SelectSkillPanel/ScrollView/Content/Panel(Clone)/8";
+        Steps.StartGame(d =>
+        {
+            d.schedule = 1;
+            Play.Run("click MainCanvas/MainMenuPanel/WeaponButton", "click MainCanvas/SelectSkillPanel/CommonPanel/CloseButton");
+        });
         int interstitials = Steps.Count(Advertisement.Requests, "Show(video)");
         Steps.ClearPiece();
         Play.Run("wait 0.1");
@@ -140,6 +146,17 @@ public class GameJobTests
         Assert.Equal(2, Steps.Pieces.currentStage);
         Assert.Contains("\"schedule\":2", Save);
         Assert.Equal(interstitials + 1, Steps.Count(Advertisement.Requests, "Show(video)"));
+
+        // The menu shows the knife won, and the main menu marks both prizes as new until the knife's
+        // icon is clicked.
+        Assert.True(Play.Find(knives + "/newImage").activeSelf);
+        Steps.Lose();
+        Play.Run("click MainCanvas/DefeatedMenuPanel/HomeButton");
+        Assert.Contains("MainMenuPanel/SkillButton/New: NEW", Play.Screen());
+        Assert.Contains("MainMenuPanel/WeaponButton/New: NEW", Play.Screen());
+        Play.Run("click MainCanvas/MainMenuPanel/WeaponButton", "click " + knives, "click MainCanvas/SelectSkillPanel/CommonPanel/CloseButton");
+        Assert.DoesNotContain("WeaponButton/New", Play.Screen());
+        Assert.Contains("SkillButton/New: NEW", Play.Screen());
     }
 
     [Fact]
@@ -297,16 +314,19 @@ public class GameJobTests
         {
             Steps.Data.skillState[id] = (int)STATE_TYPE.own;
             Steps.Data.skillLevel[id] = 1;
+            Play.Game.m_ConfigManager.skillConfigs[id].luckyWeight = 0;
         }
         Play.Run("click MainCanvas/MainMenuPanel/SkillButton");
         Assert.True(Steps.Active(menu + "SkillPanel"));
         Assert.False(Steps.Active(menu + "KnifePanel"));
 
-        // A skill lottery by video.
+        // A skill lottery by video; the menu shows the skill won at once.
         int levels = Steps.Data.skillLevel.Values.Sum();
-        Play.Run("click " + common + "SkillAdsBtn", "wait 0.2");
+        Play.Run("click " + common + "Skill/SkillAdsBtn", "wait 0.2");
         Assert.Contains("WeaponLottery/Title: New Skill!", Play.Screen());
         Assert.Equal(levels + 1, Steps.Data.skillLevel.Values.Sum());
+        int drawn = Steps.Data.skillState.Single(kv => kv.Value == (int)STATE_TYPE.newget).Key;
+        Assert.Contains("panel_skill/" + drawn + "/skill_level_bg/Text: LV.1", Play.Screen());
         Play.Run("click MainCanvas/WeaponLottery/CloseButton");
 
         // Equipped by click into slot 1, then slot 2; with both full the slots shake; a click unequips.
@@ -323,6 +343,7 @@ public class GameJobTests
         // A swipe to the left turns to the first weapon page; the arrows turn pages.
         Play.Run("drag " + menu + "ScrollView " + common + "LeftButton", "wait 0.5");
         Assert.True(Steps.Active(menu + "KnifePanel"));
+        Assert.False(Steps.Active(common + "Skill/SkillAdsBtn"));
         Assert.Contains("CommonPanel/WeaponType: Common Knives", Play.Screen());
         Play.Run("click " + common + "RightButton");
         Assert.Contains("CommonPanel/WeaponType: Rare Knives", Play.Screen());
@@ -526,7 +547,7 @@ public class GameJobTests
         Play.Game.m_ConfigManager.spinConfig.second_weight = new[] { 1, 0, 0, 0, 0, 0, 0, 0 };
         Play.Run("click MainCanvas/MainMenuPanel/SpinButton", "click MainCanvas/SpinPanel/SpinButton", "wait 4.1");
         Play.Run("click MainCanvas/SpinPanel/BonusButton", "wait 4.1", "click MainCanvas/SpinPanel/ThanksButton");
-        Play.Run("click MainCanvas/MainMenuPanel/SkillButton", "click MainCanvas/SelectSkillPanel/CommonPanel/SkillAdsBtn", "wait 0.2");
+        Play.Run("click MainCanvas/MainMenuPanel/SkillButton", "click MainCanvas/SelectSkillPanel/CommonPanel/Skill/SkillAdsBtn", "wait 0.2");
         Play.Run("click MainCanvas/SelectSkillPanel/CommonPanel/RightButton", "click MainCanvas/SelectSkillPanel/CommonPanel/SpinBtn");
         int won = new[] { 1, 2 }.Single(i => Steps.Data.knifeState[i] == (int)STATE_TYPE.newget);
         Play.Run("click MainCanvas/SelectSkillPanel/ScrollView/Content/Panel(Clone)/" + (won + 1), "click MainCanvas/SelectSkillPanel/CommonPanel/CloseButton");

@@ -11,6 +11,7 @@ public class UILottery : MonoBehaviour
     public Image icon;  // the prize picture
     public Text title;  // what kind of prize
     public Text desc;   // which weapon type, or the skill and its level
+    public UISkillKnifePanelEvent skillKnifePanel;  // the skill and weapon menu that shows what is owned
 
     /// <summary>
     /// type 0: give weapon index (boss unlock, wheel prize); type > 0: draw an unowned weapon of that type.
@@ -42,6 +43,11 @@ public class UILottery : MonoBehaviour
             data.knifeState[index] = (int)STATE_TYPE.newget;
         }
         TSingleton<Global>.Singleton.m_SaveManager.SaveData();
+        // The coin lottery (type > 0) rebuilds the menu itself.
+        if (type == 0)
+        {
+            ShowInMenu();
+        }
 
         WeaponConfig weapon = config.weaponConfigs[index];
         icon.sprite = Resources.Load<Sprite>("Knife/big/" + weapon.prefab + "_l");
@@ -107,11 +113,24 @@ public class UILottery : MonoBehaviour
             data.skillLevel[prize.id] = Mathf.Min(data.skillLevel[prize.id] + 1, prize.param1.Count);
         }
         TSingleton<Global>.Singleton.m_SaveManager.SaveData();
+        ShowInMenu();
 
         icon.sprite = Resources.Load<Sprite>("Skill/little/pic_skill_" + prize.id);
         title.text = TSingleton<Global>.Singleton.m_LangManager.GetTranslation("skill_lottery");
         desc.text = TSingleton<Global>.Singleton.m_LangManager.GetTranslation(prize.name) + " LV." + data.skillLevel[prize.id];
         gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Rebuilds the menu from the save once it has been built (LoadAll sets its skillList); a menu not
+    /// yet built reads the save when it first opens.
+    /// </summary>
+    void ShowInMenu()
+    {
+        if (skillKnifePanel.skillList != null)
+        {
+            skillKnifePanel.LoadAll(true);
+        }
     }
 
     public void OnClose()

@@ -8,9 +8,13 @@ public class UIMainMenuButtonEvent : MonoBehaviour
 {
     public UISkillKnifePanelEvent skillKnifePanel;  // the UISkillKnifePanelEvent on SelectSkillPanel
     public UISpin uiSpin;                           // the UISpin on SpinPanel
+    public GameObject skillNew;                     // "new" mark on SkillButton: a skill won and not yet clicked in the menu
+    public GameObject weaponNew;                    // "new" mark on WeaponButton: the same for a knife
 
     private void OnEnable()
     {
+        EventManager.StartListening(EVENT_TYPE.OnRefreshMainBtnNew, RefreshNew);
+        RefreshNew(null);
         KnifeManager knifeManager = TSingleton<Global>.Singleton.m_GameManager.knifeManager;
         if (!knifeManager.ExistScreenKnife())
         {
@@ -21,6 +25,18 @@ public class UIMainMenuButtonEvent : MonoBehaviour
         {
             UIPanelSwitch.instance.GetMenu(UITool.SignInMenuPanel).SetActive(true);
         }
+    }
+
+    private void OnDisable()
+    {
+        EventManager.StopListening(EVENT_TYPE.OnRefreshMainBtnNew, RefreshNew);
+    }
+
+    private void RefreshNew(object param)
+    {
+        PlayerData data = TSingleton<Global>.Singleton.m_SaveManager.playerData;
+        skillNew.SetActive(data.skillState.ContainsValue((int)STATE_TYPE.newget));
+        weaponNew.SetActive(data.knifeState.ContainsValue((int)STATE_TYPE.newget));
     }
 
     public void OnPlayButton()

@@ -67,6 +67,7 @@ public static class Scenes
         BuildMainMenu(mainMenu, skillKnife, spin);
         BuildDefeated(defeated, lottery);
         BuildSkillKnife(skillKnife, lottery);
+        lottery.skillKnifePanel = skillKnife;
     }
 
     static void NewCamera()
@@ -83,10 +84,17 @@ public static class Scenes
         menu.skillKnifePanel = skillKnife;
         menu.uiSpin = spin;
         Button(t, "PlayButton", menu.OnPlayButton, "PLAY", "main_play");
-        Button(t, "SkillButton", menu.OnSkillButton, "SKILL", "main_skill");
-        Button(t, "WeaponButton", menu.OnWeaponButton, "WEAPON", "main_weapon");
+        menu.skillNew = NewMark(Button(t, "SkillButton", menu.OnSkillButton, "SKILL", "main_skill"));
+        menu.weaponNew = NewMark(Button(t, "WeaponButton", menu.OnWeaponButton, "WEAPON", "main_weapon"));
         Button(t, "SpinButton", menu.OnSpinButton, "SPIN", "main_spin");
         Button(t, "SettingButton", menu.OnSettingButton, "SETTING", "main_setting");
+    }
+
+    static GameObject NewMark(Button button)
+    {
+        GameObject mark = Label("New", button.transform, "NEW").gameObject;
+        mark.SetActive(false);
+        return mark;
     }
 
     static void BuildGameMenu(Transform canvas)
@@ -168,8 +176,9 @@ public static class Scenes
         menu.adsBtn = Button(common, "AdsBtn", menu.OnClickVideo, "FREE COINS").gameObject;
         menu.adsBtn_Grey = Ui<Image>("AdsBtn_Grey", common).gameObject;
         menu.adsBtn_Grey.SetActive(false);
-        menu.skillAdsBtn = Button(common, "SkillAdsBtn", menu.OnClickSpin, "FREE SKILL").gameObject;
-        menu.skillAdsBtn_Grey = Ui<Image>("SkillAdsBtn_Grey", common).gameObject;
+        // The skill video button shows with the skill title, on the skill page only.
+        menu.skillAdsBtn = Button(menu.skill.transform, "SkillAdsBtn", menu.OnClickSpin, "FREE SKILL").gameObject;
+        menu.skillAdsBtn_Grey = Ui<Image>("SkillAdsBtn_Grey", menu.skill.transform).gameObject;
         menu.skillAdsBtn_Grey.SetActive(false);
         menu.weaponType = Label("WeaponType", common, "");
         menu.uiPageTab = Ui<UISkill_Knife_PageTab>("PageTab", common);
