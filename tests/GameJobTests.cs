@@ -270,12 +270,13 @@ public class GameJobTests
             case 4: // small
                 Assert.Equal(0.5f, first.transform.localScale.x);
                 break;
-            case 5: // double and triple: two or three knives fly at once
+            case 5: // double and triple: two or three knives fly at once; the volley passes only if all stick
             case 6:
                 Assert.Equal(id - 3, knives.currentKnife.Count);
-                Steps.ThrowAt(180);
+                Steps.ThrowAt(id == 5 ? 180 : 20); // at 20 one side knife of three hits the knife at 0
                 Play.Run("wait 0.1");
-                Assert.Equal(2 + id - 3, knives.knifeOnTarget.Count);
+                Assert.Equal(4, knives.knifeOnTarget.Count);
+                Assert.Equal(id == 6, Global.GameState == GAME_STATE.OnResurrectioning);
                 break;
             case 7: // giant: breaks the knife it hits and sticks
                 Assert.Equal(1.5f, first.transform.localScale.x);
@@ -369,6 +370,13 @@ public class GameJobTests
         // A video for coins.
         Play.Run("click " + common + "AdsBtn", "wait 0.2");
         Assert.Equal(100, Steps.Data.coin.GetValue());
+
+        // Pages turned back and forth quickly leave no flying icon behind, and the skill slots show.
+        Play.Run("click " + common + "LeftButton", "wait 0.6", "click " + common + "RightButton", "click " + common + "LeftButton");
+        Play.Run("click " + common + "RightButton", "wait 0.6");
+        Assert.False(Play.Printed("Exception"));
+        Assert.Null(Play.Find(menu + "Icon1(Clone)"));
+        Assert.True(Play.Find(menu + "SkillPanel/SkillBar1/IconParent").activeSelf);
     }
 
     [Fact]

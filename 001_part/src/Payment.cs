@@ -188,7 +188,11 @@ class Payment {
     }
 
     internal void GetChargesDetail(List<int> chargeIds, Action<Dictionary<int, SkuDetails>> _callback) {
-
+        if (Application.isEditor) {
+            if (_callback != null)
+                _callback(null);
+            return;
+        }
 
         var callback = createPayCallback("GetChargesDetail_" + chargeIds.GetHashCode());
         callback.OnSuccessEvt = delegate(string data) {

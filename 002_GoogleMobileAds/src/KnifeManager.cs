@@ -201,7 +201,9 @@ public class KnifeManager
         bool state = true;                      // 是否允许执行默认的 接下来的动作
 
         // The copy is taken before DefaultInit removes the last knife, so it still has that
-        // knife's skills.
+        // knife's skills. A copy that RepushBinKnife did not take goes.
+        if (recycleKnife != null)
+            GameObject.Destroy(recycleKnife.gameObject);
         recycleKnife = GameObject.Instantiate(knifeList[knifeList.Count - 1].gameObject).GetComponent<Knife>();
         for (int i = 0; i < knifeList[knifeList.Count - 1].skills.Count; i++)                  // 从KnifeList中取出发射刀的技能们
         {
@@ -227,10 +229,11 @@ public class KnifeManager
     
     public void RepushBinKnife()
     {
-        // Needs recycleKnife, which only NextKnife sets; this method clears it again.
+        // Needs recycleKnife, which only NextKnife sets; this method clears it again. The first
+        // push takes the copy itself, each further push a copy of it.
         for (int i = 0; i < recycleCount; i++)
         {
-            RePushKnife(recycleKnife);
+            RePushKnife(i == 0 ? recycleKnife : GameObject.Instantiate(recycleKnife.gameObject).GetComponent<Knife>());
         }
         recycleKnife = null;
     }

@@ -216,7 +216,7 @@ public class Piece : MonoBehaviour
 
         highLightSprite.color = new Color(0.9f,0.9f,0.9f,0.5f);
         // The piece jumps up, slides back down for 0.08 s, then snaps to origin.
-        transform.localPosition += new Vector3(0, transform.localPosition.y + 0.3f, 0);
+        transform.localPosition += new Vector3(0, 0.3f, 0);
 
         while (totalTime < 0.08f)
         {

@@ -17,6 +17,7 @@ public class SkillBarReceiver : MonoBehaviour,IPointerEnterHandler,IPointerExitH
 	private SkillBarFrame myParent;
     SkillConfig skillConfig;
 	bool bhave = false;
+	Tween exitTween;
 
 
 	private void Start()
@@ -33,6 +34,8 @@ public class SkillBarReceiver : MonoBehaviour,IPointerEnterHandler,IPointerExitH
 
     public void OnPointerEnter(PointerEventData eventData)
     {
+        if (exitTween != null)
+            exitTween.Kill();
 		Debug.LogError ("-------------------------------1111111OnPointerEnter");
         try
         {
@@ -52,8 +55,9 @@ public class SkillBarReceiver : MonoBehaviour,IPointerEnterHandler,IPointerExitH
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        // Cleared 0.1 s late, so a release just after leaving still reaches Update.
-        DOVirtual.DelayedCall(0.1f, () => bhave = false);
+        // Cleared 0.1 s late, so a release just after leaving still reaches Update; coming back
+        // in before then cancels it.
+        exitTween = DOVirtual.DelayedCall(0.1f, () => bhave = false);
 
     }
 

@@ -16,6 +16,7 @@ public class SkillBarReceivertwo : MonoBehaviour,IPointerEnterHandler,IPointerEx
 	private SkillBarFrame myParent;
     SkillConfig skillConfig;
 	bool bhave = false;
+	Tween exitTween;
 
 
 	private void Start()
@@ -32,6 +33,8 @@ public class SkillBarReceivertwo : MonoBehaviour,IPointerEnterHandler,IPointerEx
 
     public void OnPointerEnter(PointerEventData eventData)
     {
+        if (exitTween != null)
+            exitTween.Kill();
     
         try
         {
@@ -50,8 +53,9 @@ public class SkillBarReceivertwo : MonoBehaviour,IPointerEnterHandler,IPointerEx
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        // Cleared 0.1 s late, so a release just after leaving still reaches Update.
-        DOVirtual.DelayedCall(0.1f, () => bhave = false);
+        // Cleared 0.1 s late, so a release just after leaving still reaches Update; coming back
+        // in before then cancels it.
+        exitTween = DOVirtual.DelayedCall(0.1f, () => bhave = false);
 
     }
 

@@ -94,14 +94,15 @@ public class Skill_Double : IntervalSkill
         knife.gameObject.SetActive(true);
         knife.transform.localEulerAngles = knife.CalLocalAngle(knife.transform.position - piece.transform.position);
 
-        // Reset on every ready; with both knives sharing it, one success marks the pair as passed.
+        // Reset on every ready; the pair passes only when both knives hit.
         allSuccess = false;
+        thisCount = 0;
         return false;
     }
 
     public override bool OnSuccess()
     {
-        allSuccess = true;
+        allSuccess = ++thisCount == 2;
         return true;
     }
 
@@ -197,9 +198,8 @@ public class Skill_Shadow : IntervalSkill
         GameObject.Destroy(shangbaFx, 0.7f);
         SpriteRenderer spriteRenderer = knife.GetComponent<SpriteRenderer>();
         spriteRenderer.DOColor(Color.black, 0.3f);
-        // The second DOColor on the same renderer follows straight after the first and both change
-        // the colour; the sprite is swapped back at 0.3 s.
-        spriteRenderer.DOColor(Color.white, 0.4f);
+        // The way back to white starts when the flash to black ends, as the sprite is swapped back.
+        spriteRenderer.DOColor(Color.white, 0.4f).SetDelay(0.3f);
         DOVirtual.DelayedCall(0.3f, () =>
         {
             spriteRenderer.sprite = originSprite;
@@ -218,6 +218,7 @@ public class Skill_Shadow : IntervalSkill
         });
 
         //特效
+        xiaoshi.transform.position = knife.transform.position;
         xiaoshi.GetComponent<ParticleSystem>().Play();
         // Short delay lets the vanish particles start before the knife object goes.
         GameObject.Destroy(knife.gameObject, 0.03f);
@@ -320,16 +321,18 @@ public class Skill_Magic : IntervalSkill
     {
         id = 8;
         name = "魔法刀";
-        // Unlike the other skills, these loads run on every construction, so each new Skill_Magic
-        // replaces the static body and trail with fresh copies.
-        body = Resources.Load<GameObject>("Skill/prefab/skill_mofa_body");
-        tuowei = Resources.Load<GameObject>("Skill/prefab/skill_mofa_tuowei");
-        boom = Resources.Load<GameObject>("Skill/prefab/skill_mofa_xiaoshi");
-        selfBoom = Resources.Load<GameObject>("Skill/prefab/skill_mofa_boom");
-        body = GameObject.Instantiate(body);
-        tuowei = GameObject.Instantiate(tuowei);
-        body.SetActive(false);
-        tuowei.SetActive(false);
+        // As with the other skills, the static body and trail are made once and shared.
+        if (body == null || tuowei == null || boom == null)
+        {
+            body = Resources.Load<GameObject>("Skill/prefab/skill_mofa_body");
+            tuowei = Resources.Load<GameObject>("Skill/prefab/skill_mofa_tuowei");
+            boom = Resources.Load<GameObject>("Skill/prefab/skill_mofa_xiaoshi");
+            selfBoom = Resources.Load<GameObject>("Skill/prefab/skill_mofa_boom");
+            body = GameObject.Instantiate(body);
+            tuowei = GameObject.Instantiate(tuowei);
+            body.SetActive(false);
+            tuowei.SetActive(false);
+        }
     }
 
     public static GameObject body;

@@ -98,15 +98,16 @@ public class Skill_Triple : IntervalSkill
         knife.gameObject.SetActive(true);
         knife.transform.localEulerAngles = knife.CalLocalAngle(knife.transform.position - piece.transform.position);
 
-        // Static flag shared across the volley; any knife's OnSuccess sets it, so one hit is
-        // enough for settlement to count the volley as passed.
+        // Static flag and count shared across the volley; the volley passes only when all three
+        // knives hit.
         allSuccess = false;
+        thisCount = 0;
         return false;
     }
 
     public override bool OnSuccess()
     {
-        allSuccess = true;
+        allSuccess = ++thisCount == 3;
         return true;
     }
 

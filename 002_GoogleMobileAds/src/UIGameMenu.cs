@@ -292,9 +292,8 @@ public class UIGameMenu : MonoBehaviour
         DefBg.transform.gameObject.SetActive(true);
         for (int i=5;i>0;i--)
         {
-            // Color takes 0..1 channels, so these values clamp; only the final iteration's color
-            // remains.
-            DefBg.GetComponent<Image>().color = new Color(255, 255, 255,255-i*40);
+            // The loop runs within one frame, so only the final iteration's color remains.
+            DefBg.GetComponent<Image>().color = new Color(1, 1, 1, (255 - i * 40) / 255f);
         }
         // Flash stays visible for 0.1s.
         Invoke("HideDefBg",0.1f);

@@ -267,9 +267,10 @@ public class UISelectSkillButtonEvent : MonoBehaviour
     public List<int> GetEquipedSkill()
     {
         List<int> skills = new List<int>();
-        if (!skillBar1.IsEmtpy())
+        // An empty slot 1 before a full slot 2 counts as 0, so each id keeps its slot's place.
+        if (!skillBar1.IsEmtpy() || !skillBar2.IsEmtpy())
         {
-            skills.Add(skillBar1.skillConfig.id);
+            skills.Add(skillBar1.IsEmtpy() ? 0 : skillBar1.skillConfig.id);
         }
         if (!skillBar2.IsEmtpy())
         {

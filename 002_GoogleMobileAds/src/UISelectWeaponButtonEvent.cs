@@ -122,7 +122,7 @@ public class UISelectWeaponButtonEvent : MonoBehaviour
                     skill2 = kv.Key;
                 }
             }
-            if(skill1!=0)
+            if(skill1!=0 || skill2!=0)
             {
                 skills.Add(skill1);
             }

@@ -265,7 +265,7 @@ public class UISkillKnifePanelEvent : MonoBehaviour
         else
         {
             int price = TSingleton<Global>.Singleton.m_ConfigManager.weaponCatalogConfigs[this.uiScrollView.page].price;
-            if (TSingleton<Global>.Singleton.m_SaveManager.GetCoin() > price)
+            if (TSingleton<Global>.Singleton.m_SaveManager.GetCoin() >= price)
             {
                 TSingleton<Global>.Singleton.m_SaveManager.ChangeCoin(-price);
                 uiLottery.ShowWeapon(uiScrollView.page);

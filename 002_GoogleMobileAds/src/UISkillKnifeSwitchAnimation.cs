@@ -39,6 +39,14 @@ public class UISkillKnifeSwitchAnimation : MonoBehaviour
 
 		movingEndTween = DOVirtual.DelayedCall(0.52f, () =>
 		{
+			if(skill1 != null)
+			{
+				// A flight cut short and not turned back: its icons go and the skill slots show.
+				Destroy(skill1);
+				Destroy(skill2);
+				skillPanel.GetSkillIcon(1).SetActive(true);
+				skillPanel.GetSkillIcon(2).SetActive(true);
+			}
 			skill1 = null;
 			skill2 = null;
 			moving = false;
@@ -53,9 +61,12 @@ public class UISkillKnifeSwitchAnimation : MonoBehaviour
 
 		if(moving)
 		{
+			movingEndTween.Kill();
+		}
+		if(skill1 != null)
+		{
 			skill1.transform.DOKill();
 			skill2.transform.DOKill();
-			movingEndTween.Kill();
 		}
 		else
 		{

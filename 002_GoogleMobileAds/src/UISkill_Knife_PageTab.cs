@@ -16,7 +16,7 @@ public class UISkill_Knife_PageTab : MonoBehaviour
     private void Awake()
     {
         skill_checkedIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
-        skill_normalIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
+        skill_normalIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill_0");
         SetTypeCount(GetWeaponTypeCount());
     }
 
@@ -54,7 +54,7 @@ public class UISkill_Knife_PageTab : MonoBehaviour
             iconObjects.Add(component);
         }
         skill_checkedIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
-        skill_normalIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
+        skill_normalIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill_0");
         GameObject gameObject2 = Instantiate(dot, transform);
         gameObject2.SetActive(value: true);
         Image component2 = gameObject2.GetComponent<Image>();
