@@ -31,7 +31,7 @@ namespace UnityEngine
                     resourcesRoot = Environment.GetEnvironmentVariable("KNIFE_RESOURCES");
                     for (var dir = new DirectoryInfo(AppContext.BaseDirectory); resourcesRoot == null && dir != null; dir = dir.Parent)
                     {
-                        string p = Path.Combine(dir.FullName, "002_GoogleMobileAds", "Resources");
+                        string p = Path.Combine(dir.FullName, "Resources");
                         if (Directory.Exists(p))
                         {
                             resourcesRoot = p;
