@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test per game job of the plan (G1-G18), played through the player's scenes and commands.
+/// One test per job of the game, played through the player's scenes and commands.
 /// </summary>
 public class GameJobTests
 {
@@ -16,7 +16,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G1_SplashThenMainMenuWithTheKnifeIdling()
+    public void SplashThenMainMenuWithTheKnifeIdling()
     {
         Play.Start();
         Play.Run("wait 1.9");
@@ -44,7 +44,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G2_PlayStartsTheSavedStage()
+    public void PlayStartsTheSavedStage()
     {
         // Stage 3: its first piece is "piece_3_1,piece_2_1".
         Steps.StartGame(d => d.schedule = 2);
@@ -63,7 +63,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G3_ATapThrowsAKnifeThatSticks()
+    public void ATapThrowsAKnifeThatSticks()
     {
         Steps.StartGame();
         Knife knife = Steps.ThrowAt(180);
@@ -80,7 +80,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G4_QuickTapsGiveCombosAndANearKnifeAPerfect()
+    public void QuickTapsGiveCombosAndANearKnifeAPerfect()
     {
         // Stage 1's first piece: knives stuck at 0 and 240, a star at 120, a coin at 300, a fire skill ball at 60.
         Steps.StartGame();
@@ -95,7 +95,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G5_StarCoinAndSkillBallOnThePiece()
+    public void StarCoinAndSkillBallOnThePiece()
     {
         Steps.StartGame();
         Steps.ThrowAt(120);
@@ -108,7 +108,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G6_ClearedPiecesAndBossLeadToTheNextStage()
+    public void ClearedPiecesAndBossLeadToTheNextStage()
     {
         // Stage 2: knife_08 (index 7) unlocks with it, and a skill is drawn after it. The Knives menu is
         // built before the run.
@@ -160,7 +160,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G7_AKnifeOnAKnifeOffersAContinue()
+    public void AKnifeOnAKnifeOffersAContinue()
     {
         Steps.StartGame();
         int reward = GMGSDK.GMGSDK.Requests.Count;
@@ -185,7 +185,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G8_GameOverMenuShowsScoresRewardAndStageButtons()
+    public void GameOverMenuShowsScoresRewardAndStageButtons()
     {
         Steps.StartGame();
         Steps.ThrowAt(180);
@@ -233,7 +233,7 @@ public class GameJobTests
     [InlineData(10)]
     [InlineData(11)]
     [InlineData(12)]
-    public void G9_AnEquippedSkillActsInPlay(int id)
+    public void AnEquippedSkillActsInPlay(int id)
     {
         Steps.StartGame(d =>
         {
@@ -304,7 +304,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G10_SkillAndWeaponMenu()
+    public void SkillAndWeaponMenu()
     {
         const string menu = "MainCanvas/SelectSkillPanel/";
         const string skills = menu + "ScrollView/Content/panel_skill/";
@@ -380,7 +380,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G11_PrizeWheel()
+    public void PrizeWheel()
     {
         const string wheel = "MainCanvas/SpinPanel/";
         Steps.ToMenu();
@@ -409,7 +409,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G12_SoundAndVibrationToggles()
+    public void SoundAndVibrationToggles()
     {
         const string settings = "MainCanvas/SettingMenuPanel/";
         Steps.ToMenu();
@@ -434,7 +434,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G13_SignInMenuOnceARun()
+    public void SignInMenuOnceARun()
     {
         const string signIn = "MainCanvas/SignInMenuPanel";
         Play.Start();
@@ -451,7 +451,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G14_LabelsFollowTheLanguageTable()
+    public void LabelsFollowTheLanguageTable()
     {
         Steps.ToMenu();
         Assert.Contains("MainMenuPanel/PlayButton/Text: Play", Play.Screen());
@@ -477,7 +477,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G15_TheCoinCounterRunsUpAndCoinsFlyToIt()
+    public void TheCoinCounterRunsUpAndCoinsFlyToIt()
     {
         Steps.ToMenu();
         Play.Run("click MainCanvas/MainMenuPanel/WeaponButton", "click MainCanvas/SelectSkillPanel/CommonPanel/AdsBtn", "wait 0.4");
@@ -492,7 +492,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G16_AdsGoThroughTheAdStandIns()
+    public void AdsGoThroughTheAdStandIns()
     {
         System.Func<string, int> shown = what => Steps.Count(Advertisement.Requests, what);
         int banners = Steps.Count(GoogleMobileAds.Api.MobileAds.Requests, "BannerView.Show");
@@ -520,7 +520,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G17_AnalyticsEvents()
+    public void AnalyticsEvents()
     {
         int umeng = Umeng.Analytics.Logged.Count;
         Steps.StartGame();
@@ -546,7 +546,7 @@ public class GameJobTests
     }
 
     [Fact]
-    public void G18_ProgressSurvivesARestart()
+    public void ProgressSurvivesARestart()
     {
         // 200 + 20 coins from the wheel, a skill by video, a weapon for 100 coins equipped, sound off,
         // a high score of 100 and stage 2 reached.

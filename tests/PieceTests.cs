@@ -1,4 +1,4 @@
-// Jobs L1-L9: the pieces Unity or another program calls, run through the stand-ins.
+// The pieces Unity or another program calls, run through the stand-ins.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L1_LightFadesOutPitchIsRandomizedObjectRotates()
+    public void LightFadesOutPitchIsRandomizedObjectRotates()
     {
         GameObject go = new GameObject("fx");
         go.AddComponent<Light>().intensity = 2;
@@ -53,7 +53,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L2_TextSpacingMovesGlyphsBySpacingTimesIndexInLine()
+    public void TextSpacingMovesGlyphsBySpacingTimesIndexInLine()
     {
         GameObject go = new GameObject("label");
         go.AddComponent<Text>().text = "ab\ncd";
@@ -79,7 +79,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L3_AudioStreamReadsOnFromItsPosition()
+    public void AudioStreamReadsOnFromItsPosition()
     {
         LeanAudioStream stream = new LeanAudioStream(new float[] { 1, 2, 3, 4, 5 });
         float[] data = new float[2];
@@ -113,7 +113,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L4_TweenWaitsResumeAtTheirFrame()
+    public void TweenWaitsResumeAtTheirFrame()
     {
         float x = 0;
         Tween a = DOTween.To(() => x, value => x = value, 1, 1);
@@ -146,7 +146,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L5_SpineClipsCloneTemplateTracksMixInputsHandleRaisesEvents()
+    public void SpineClipsCloneTemplateTracksMixInputsHandleRaisesEvents()
     {
         SpineAnimationStateClip clip = new SpineAnimationStateClip();
         clip.template.animationName = "idle";
@@ -171,7 +171,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L6_UmengJsonArrayIndexesPrintsSerializesRemoves()
+    public void UmengJsonArrayIndexesPrintsSerializesRemoves()
     {
         JSONArray array = new JSONArray();
         array.Add(1);
@@ -192,7 +192,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L7_AdLoaderFailureReachesHandlerWithMessage()
+    public void AdLoaderFailureReachesHandlerWithMessage()
     {
         AdLoaderClient client = new AdLoaderClient(null);
         object sender = null;
@@ -208,7 +208,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L8_TestManagerInitsAndShowsAdThroughJavaBridge()
+    public void TestManagerInitsAndShowsAdThroughJavaBridge()
     {
         AndroidJavaObject.Calls.Clear();
         TestManager manager = new GameObject("test").AddComponent<TestManager>();
@@ -219,7 +219,7 @@ public class PieceTests
     }
 
     [Fact]
-    public void L9_TimeStampFindChildLineParamEvent()
+    public void TimeStampFindChildLineParamEvent()
     {
         Assert.InRange(TimeUtil.GetTimeStamp(), DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 1);
         Assert.InRange(TimeUtil.GetTimeStamp(true), DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 1000, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + 1);

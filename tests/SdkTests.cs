@@ -1,4 +1,4 @@
-// Jobs S1-S4: the SDK part (pay config, payments through the billing stand-in, native messages, pay callbacks).
+// The SDK part (pay config, payments through the billing stand-in, native messages, pay callbacks).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,7 +73,7 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void S1_PayConfigLooksUpItemsAndListsCharges()
+    public void PayConfigLooksUpItemsAndListsCharges()
     {
         PayItem coins = Item(1, "coins", 0.99f);
         Config(coins, Item(2, "month", 2.99f, true));
@@ -104,7 +104,7 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void S2_PaymentThroughUnpaidBillingStandIn()
+    public void PaymentThroughUnpaidBillingStandIn()
     {
         Config(Item(1, "coins", 0.99f), Item(2, "gems", 4.99f), Item(3, "month", 2.99f, true), Item(4, "month_plus", 5.99f, true));
         Payment payment = new Payment();
@@ -163,7 +163,7 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void S3_NativeMessagesAreParsedAndHandedToTheCallback()
+    public void NativeMessagesAreParsedAndHandedToTheCallback()
     {
         string package = null;
         JALDELIX._onGotPackageListDataEvent = data => package = data;
@@ -212,7 +212,7 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void S4_PayCallbackHandsOnSuccessAndParsedFailure()
+    public void PayCallbackHandsOnSuccessAndParsedFailure()
     {
         GameObject go = new GameObject("U3DPayCallback_test");
         U3DPayCallback callback = go.AddComponent<U3DPayCallback>();
