@@ -27,7 +27,7 @@ public class AdManager
 
     public AD_REWARD_STATUS rewarded;
 
-    Tween intersitial_lock_tween;
+    Tween interstitial_lock_tween;
 
     public void Init()
     {
@@ -82,14 +82,14 @@ public class AdManager
     {
         interstitial_lock = true;
 
-        if (intersitial_lock_tween != null)
+        if (interstitial_lock_tween != null)
         {
-            intersitial_lock_tween.Kill();
+            interstitial_lock_tween.Kill();
         }
 
         // The true flag ignores Time.timeScale, so pausing does not stretch the lock. Killing the
         // earlier tween restarts the full 45 seconds.
-        intersitial_lock_tween = DOVirtual.DelayedCall(interstitial_lock_time, () =>
+        interstitial_lock_tween = DOVirtual.DelayedCall(interstitial_lock_time, () =>
         {
             interstitial_lock = false;
         }, true);

@@ -51,9 +51,9 @@ public class Combine_Giant_Triple : CombineSkill
         UnityEngine.Object.Destroy(knife.gameObject);
     }
 
-    public void OnFail(Collider2D success)
+    public void OnFail(Collider2D other)
     {
-        success.gameObject.GetComponent<Knife>().DefaultFail();
+        other.gameObject.GetComponent<Knife>().DefaultFail();
     }
 
     private void Install()

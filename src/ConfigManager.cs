@@ -85,16 +85,16 @@ public class ConfigManager
         string json = Resources.Load<TextAsset>("Config/skill_list").text;
         SkillJson config = JsonMapper.ToObject<SkillJson>(json);
 
-        Dictionary<string, int> skillCatalog = new Dictionary<string, int>();
+        Dictionary<string, int> rowCountByName = new Dictionary<string, int>();
         for (int i = 0; i < config.name.Length; i++)
         {
-            if (skillCatalog.ContainsKey(config.name[i]))
+            if (rowCountByName.ContainsKey(config.name[i]))
             {
-                skillCatalog[config.name[i]]++;
+                rowCountByName[config.name[i]]++;
             }
             else
             {
-                skillCatalog.Add(config.name[i], 1);
+                rowCountByName.Add(config.name[i], 1);
             }
         }
 
@@ -106,7 +106,7 @@ public class ConfigManager
         while (index < config.name.Length)
         {
             SkillConfig node = new SkillConfig();
-            for (int j = 0; j < skillCatalog[config.name[index]]; j++)
+            for (int j = 0; j < rowCountByName[config.name[index]]; j++)
             {
                 node.id = config.ID[index + j];
                 node.name = config.name[index + j];
@@ -121,7 +121,7 @@ public class ConfigManager
 
                 node.levelDesc.Add(config.leveldesc[index + j]);
             }
-            index += skillCatalog[config.name[index]];
+            index += rowCountByName[config.name[index]];
             skillConfigs.Add(node.id, node);
         }
     }
@@ -196,8 +196,8 @@ public class ConfigManager
             // Levels past the table cycle through the stages from level_repeat_from to the end.
             // With Count 30 and repeat 20, level 35 gives 20 + 5 % 10 = 25, and level 40 wraps
             // back to 20.
-            int level2 = level_repeat_from + (level - levelConfigs.Count) % (levelConfigs.Count - level_repeat_from);
-            levelConfig = levelConfigs[level2];
+            int repeatIndex = level_repeat_from + (level - levelConfigs.Count) % (levelConfigs.Count - level_repeat_from);
+            levelConfig = levelConfigs[repeatIndex];
         }
         else
         {

@@ -11,7 +11,7 @@ public class GameManager
     /// <summary>
     /// -1 means no tap has happened yet, so the combo timer stays stopped until the first tap.
     /// </summary>
-    private float Time_new = -1;
+    private float timeSinceLastTap = -1;
     private int comboNum = 0;
     private static TweenCallback ev;
 
@@ -31,9 +31,9 @@ public class GameManager
     public void Update()
     {
         // The timer advances only after the first tap has set it to 0.
-        if (0 <= Time_new)
+        if (0 <= timeSinceLastTap)
         {
-            Time_new += Time.deltaTime;
+            timeSinceLastTap += Time.deltaTime;
         }
 
         #region 玩家点击屏幕  游戏进入pieceappearing状态时允许外部点击
@@ -42,22 +42,22 @@ public class GameManager
         {
             knifeManager.OnClick();
             //如果刚开始游戏
-            if (Time_new == -1)
+            if (timeSinceLastTap == -1)
             {
                 // The first tap only starts the timer and never counts toward a combo.
-                Time_new = 0;
+                timeSinceLastTap = 0;
             }
             //暴击
-            else if (Time_new <= 0.3f)
+            else if (timeSinceLastTap <= 0.3f)
             {
                 comboNum++;
                 EventManager.TriggerEvent(EVENT_TYPE.ComBo, comboNum);
-                Time_new = 0;
+                timeSinceLastTap = 0;
             }
             else
             {
                 // A slower tap restarts the timer and drops the combo back to 0.
-                Time_new = 0;
+                timeSinceLastTap = 0;
                 comboNum = 0;
             }
         }
@@ -150,7 +150,7 @@ public class GameManager
         }
         #endregion
     }
-    public void OnStartGame(object pram)
+    public void OnStartGame(object param)
     {
         Debug.Log("开始游戏");
         Global.GameState = GAME_STATE.OnGame;

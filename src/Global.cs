@@ -13,18 +13,18 @@ public class Global : TSingleton<Global>
     public static GAME_STATE GameState { get; set; }
 
     public AdManager adManager = new AdManager();
-    private bool initSymbol;
+    private bool initialized;
 
     private Global() { }
 
     public void Init()
     {
         // Repeated calls return early, so setup happens only once.
-        if (initSymbol)
+        if (initialized)
         {
             return;
         }
-        initSymbol = true;
+        initialized = true;
         // 分配足够的空间,防止不够再次分配影响性能
         DOTween.Init().SetCapacity(800, 150);
         // 限制下帧率,这款游戏不需要那么高,耗电
@@ -32,7 +32,7 @@ public class Global : TSingleton<Global>
         // 切换后台后停止一些运行
         Application.runInBackground = false;
         // 禁止黑屏
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         // The camera is sized before any manager initializes.
         AdjustCamera();
@@ -61,7 +61,7 @@ public class Global : TSingleton<Global>
     private void AdjustCamera()
     {
         //16:9 摄像机尺寸默认为9.6
-        Camera.main.orthographicSize = 9.6f * ((Screen.height * 1f / Screen.width * 1f) / (16f / 9f));
+        Camera.main.orthographicSize = 9.6f * ((Screen.height * 1f / Screen.width) / (16f / 9f));
     }
 
 }

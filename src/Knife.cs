@@ -121,17 +121,17 @@ public class Knife : Item, IComparable<Knife>
 
     void CheckEffect()
     {
-        bool mark = false;
+        bool hasIntervalSkill = false;
         for (int i = 0; i < skills.Count; i++)
         {
             // Only direct subclasses of IntervalSkill match, not IntervalSkill itself or deeper
             // subclasses.
             if (skills[i].GetType().BaseType == typeof(IntervalSkill))
             {
-                mark = true;
+                hasIntervalSkill = true;
             }
         }
-        if (!mark)
+        if (!hasIntervalSkill)
             knifeManager.knifeEffects.SetActive(false);
         else
             knifeManager.knifeEffects.SetActive(true);
@@ -216,13 +216,13 @@ public class Knife : Item, IComparable<Knife>
                 
             else
             {
-                bool isBool = true;
+                bool isDefSuccess = true;
                 for (int i = 0; i < skills.Count; i++)
                 {
                     // Skill call first, so every OnSuccess runs even after one returns false.
-                    isBool = skills[i].OnSuccess() && isBool;
+                    isDefSuccess = skills[i].OnSuccess() && isDefSuccess;
                 }
-                if (isBool)
+                if (isDefSuccess)
                 {
                     DefaultSuccess();
                 }
@@ -232,15 +232,15 @@ public class Knife : Item, IComparable<Knife>
             //完美
             for (int i = knifeManager.knifeOnTarget.Count - 2; i >= 0 ; i--)
             {
-                float temp = Mathf.Abs(angle - knifeManager.knifeOnTarget[i].angle);
-                if (temp > 180)
+                float angleGap = Mathf.Abs(angle - knifeManager.knifeOnTarget[i].angle);
+                if (angleGap > 180)
                 {
                     // Shortest way round: 355 and 5 give 350, wrapped to 10, which counts.
-                    temp = 360 - temp;
+                    angleGap = 360 - angleGap;
                 }
                 // Fires once for every stuck knife within 15 degrees, so one hit can trigger
                 // several.
-                if (temp < 15)
+                if (angleGap < 15)
                 {
                     EventManager.TriggerEvent(EVENT_TYPE.Perfect, null);
                     Global.Singleton.m_AudioManager.PlaySFX(AUDIO_SFX.PREFECT);
@@ -260,13 +260,13 @@ public class Knife : Item, IComparable<Knife>
             }
             else
             {
-                bool isBool = true;
+                bool isDefFail = true;
                 for (int i = 0; i < skills.Count; i++)
                 {
                     // Skill call first, so every OnFail runs even after one returns false.
-                    isBool = skills[i].OnFail(other) && isBool;
+                    isDefFail = skills[i].OnFail(other) && isDefFail;
                 }
-                if (isBool)
+                if (isDefFail)
                 {
                     DefaultFail();
                 }

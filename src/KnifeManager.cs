@@ -101,10 +101,10 @@ public class KnifeManager
 
         // The lists are already emptied here, so this also destroys tagged knives that no list
         // holds.
-        GameObject[] tempArr = GameObject.FindGameObjectsWithTag("Knife");
-        for (int i = 0; i < tempArr.Length; i++)
+        GameObject[] taggedKnives = GameObject.FindGameObjectsWithTag("Knife");
+        for (int i = 0; i < taggedKnives.Length; i++)
         {
-            GameObject.Destroy(tempArr[i]);
+            GameObject.Destroy(taggedKnives[i]);
         }
     }
 
@@ -124,9 +124,8 @@ public class KnifeManager
     /// <summary>
     /// Appends the given instance again; no new knife is created.
     /// </summary>
-    public void RePushKnife(Knife item)
+    public void RePushKnife(Knife knife)
     {
-        Knife knife = item;
         knife.InitForNotUse();
 
         knifeList.Add(knife);
@@ -148,14 +147,14 @@ public class KnifeManager
 
         // The &= operator does not short-circuit, so every skill's OnSettlement still runs after
         // one returns false.
-        bool state = true;      // 是否允许执行默认的Init
+        bool runDefault = true;      // 是否允许执行默认的Init
         for (int i = 0; i < knifeSettlement.skills.Count; i++)
         {
-            state &= knifeSettlement.skills[i].OnSettlement();
+            runDefault &= knifeSettlement.skills[i].OnSettlement();
         }
 
         // 如果技能全部都返回true 就执行默认的 否则交给技能 自己处理做什么
-        if (state)
+        if (runDefault)
         {
             DefaultSettlement();
         }
@@ -198,7 +197,7 @@ public class KnifeManager
             return;
         }
 
-        bool state = true;                      // 是否允许执行默认的 接下来的动作
+        bool runDefault = true;                      // 是否允许执行默认的 接下来的动作
 
         // The copy is taken before DefaultInit removes the last knife, so it still has that
         // knife's skills. A copy that RepushBinKnife did not take goes.
@@ -207,10 +206,10 @@ public class KnifeManager
         recycleKnife = GameObject.Instantiate(knifeList[knifeList.Count - 1].gameObject).GetComponent<Knife>();
         for (int i = 0; i < knifeList[knifeList.Count - 1].skills.Count; i++)                  // 从KnifeList中取出发射刀的技能们
         {
-            state &= knifeList[knifeList.Count - 1].skills[i].OnInit();
+            runDefault &= knifeList[knifeList.Count - 1].skills[i].OnInit();
         }
 
-        if (state)  // 交给 系统自动处理
+        if (runDefault)  // 交给 系统自动处理
         {
             DefaultInit();
         }
@@ -331,14 +330,14 @@ public class KnifeManager
     bool FindKnifeRoot()
     {
         // The lookup is skipped only when all five roots are already set.
-        bool check = false;
+        bool anyRootMissing = false;
         for (int i = 0; i < knifeRoot.Length; i++)
         {
             if (knifeRoot[i] == null)
-                check = true;
+                anyRootMissing = true;
         }
 
-        if (!check)
+        if (!anyRootMissing)
             return true;
 
         // GameObject.Find returns only active objects, so KnifeRoot must be active here.

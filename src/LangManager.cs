@@ -63,8 +63,7 @@ public class LangManager
 
     private void InitSystemLang()
     {
-		var lang = UnityEngine.Application.systemLanguage;
-		if (lang != SystemLanguage.English)
+		if (UnityEngine.Application.systemLanguage != SystemLanguage.English)
 		{
 			this.lang = "en";
 		}

@@ -15,9 +15,9 @@ class Payment {
 
         Debug.LogError("Try init Payment");
         mJava = new AndroidJavaClass("com.games.gp.sdks.pay.Payment");
-        var charges = U3DPayConfig.getAllCharges(false);
-        var chargesS = U3DPayConfig.getAllCharges(true);
-        mJava.CallStatic("setProducts", javaArrayFromCS(charges), javaArrayFromCS(chargesS));
+        var oneTimeCharges = U3DPayConfig.getAllCharges(false);
+        var monthlyCharges = U3DPayConfig.getAllCharges(true);
+        mJava.CallStatic("setProducts", javaArrayFromCS(oneTimeCharges), javaArrayFromCS(monthlyCharges));
     }
 
     private AndroidJavaObject javaArrayFromCS(string[] values) {
@@ -116,12 +116,12 @@ class Payment {
                 return;
             }
 
-            bool o = false;
+            bool found = false;
             for (int i = 0; i < ids.Count; ++i) {
                 if (ids[i] == chargeId)
-                    o = true;
+                    found = true;
             }
-            _callback(o);
+            _callback(found);
         });
     }
 
@@ -140,14 +140,14 @@ class Payment {
                 return;
             }
 
-            var l = new List<int>();
+            var validIds = new List<int>();
             var array = goodsId.Split('|');
             for (int i = 0; i < array.Length; ++i) {
-                l.Add(Int32.Parse(array[i]));
+                validIds.Add(Int32.Parse(array[i]));
             }
 
             if (_callback != null)
-                _callback(l);
+                _callback(validIds);
         };
         callback.OnFailEvt = delegate(string goodsId, string message) {
             if (_callback != null)

@@ -84,7 +84,7 @@ public class Piece : MonoBehaviour
 
         for (int i = 0; i < coinsAngle.Length; i++)
         {
-            Coin coin = Instantiate(Goid.coinPrefab).GetComponent<Coin>();
+            Coin coin = Instantiate(Gold.coinPrefab).GetComponent<Coin>();
             PlaceItem(coin, coinsAngle[i], 0.4f);
         }
 

@@ -39,11 +39,11 @@ public class PieceManager : MonoBehaviour
 
     private void Start()
     {
-        AudioSource abc = this.GetComponent<AudioSource>();
+        AudioSource audioSource = this.GetComponent<AudioSource>();
         // Background music is stopped when the save data says it should not play.
         if (!Global.Singleton.m_SaveManager.playerData.isplay)
         {
-            abc.Stop();
+            audioSource.Stop();
         }
     }
     /// <summary>
@@ -125,8 +125,8 @@ public class PieceManager : MonoBehaviour
                 currentPiece++;
                 // Matches levelunlock against currentStage + 1, so clearing stage index 0 unlocks
                 // a weapon with levelunlock 1.
-                int? boss = CheckBossKnife();
-                if (boss != null)
+                int? unlockedWeapon = CheckBossKnife();
+                if (unlockedWeapon != null)
                 {
                     Global.GameState = GAME_STATE.OnBossKnifeAnimation;
                     Global.Singleton.m_AudioManager.PlaySFX(AUDIO_SFX.BOX);
@@ -135,7 +135,7 @@ public class PieceManager : MonoBehaviour
                     ani.SetActive(true);
 
                     UILottery display = ani.GetComponent<UILottery>();
-                    display.ShowWeapon(0, boss.Value);
+                    display.ShowWeapon(0, unlockedWeapon.Value);
                 }
                 // A skill is shown after the stage numbers 2, 4 … 12. If a weapon was also won,
                 // the same menu is reused and GameState ends as OnBossSkillAnimation.

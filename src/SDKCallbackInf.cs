@@ -52,22 +52,22 @@ internal class SDKCallbackInf : MonoBehaviour
             return;
 
         // Example payload: {"status":"200","data":["3_0_1","1_1_1","3_1_2"]}.
-        Dictionary<string, object> arr = MiniJSON.Json.Deserialize( data ) as Dictionary<string, object>;
+        Dictionary<string, object> json = MiniJSON.Json.Deserialize( data ) as Dictionary<string, object>;
 
-		if(arr == null) {
-			Debug.LogError("解析出来的数据 = "+ arr);
+		if(json == null) {
+			Debug.LogError("解析出来的数据 = "+ json);
 			return ;
 		}
 
         // Status is compared as text, so a numeric 0 and the string "0" both stop here; a missing
         // "status" key throws.
-        if("0" == string.Concat(arr["status"]))
+        if("0" == string.Concat(json["status"]))
             return;
 
         List<object> rewards = null;
 
-        if(arr.ContainsKey("data")) {
-            rewards = arr["data"] as List<object>;
+        if(json.ContainsKey("data")) {
+            rewards = json["data"] as List<object>;
         } 
 
         // When "data" is missing or not a list, the callback still gets the raw string with a null
@@ -92,23 +92,22 @@ internal class SDKCallbackInf : MonoBehaviour
         List<GRewardItem> items = new List<GRewardItem>();
 
         int type, itemId;
-        // Fields that fail to parse stay at -1 through TryParse resetting them to 0 only on
-        // failure of the out write; the resets below apply per entry.
+        // TryParse writes 0 into a field that fails to parse; the resets below apply per entry.
         int count = -1;
 
         for (int i = 0; i < datas.Length; i++)
         {
             string data = datas[i].ToString();
             // An entry with fewer than three parts makes the index below throw.
-            string[] oneData = data.Split('_');
+            string[] parts = data.Split('_');
 
             type = -1;
             itemId = -1;
             count = -1;
 
-            int.TryParse(oneData[0],out type);
-            int.TryParse(oneData[1],out itemId);
-            int.TryParse(oneData[2], out count);
+            int.TryParse(parts[0],out type);
+            int.TryParse(parts[1],out itemId);
+            int.TryParse(parts[2], out count);
             
             GRewardItem item = new GRewardItem();
             item.itemId = itemId;
@@ -175,11 +174,8 @@ internal class SDKCallbackInf : MonoBehaviour
 
             // Expects "id_count", e.g. "1000001_2" gives itemId 1000001, count 2.
             string[] datas = items.Split('_');
-			int id = 0;
-			int count = 0;
-
-			id = int.Parse(datas[0]);
-			count = int.Parse(datas[1]);
+			int id = int.Parse(datas[0]);
+			int count = int.Parse(datas[1]);
 		
 			GRewardItem item = new GRewardItem();
             item.itemId = id;

@@ -22,11 +22,11 @@ public class SkillBall : Item
 		if (SkillBall.skillball_boom == null) {
 			SkillBall.skillball_boom = Resources.Load<GameObject>("Skill/prefab/skillball_boom");
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(SkillBall.skillball_boom, base.transform);
+		GameObject boom = UnityEngine.Object.Instantiate<GameObject>(SkillBall.skillball_boom, base.transform);
 		// Detached so the effect outlives the ball destroyed below.
-		gameObject.transform.SetParent (null);
-		gameObject.GetComponent<ParticleSystem> ().Play ();
-		UnityEngine.Object.Destroy (gameObject, 1f);
+		boom.transform.SetParent (null);
+		boom.GetComponent<ParticleSystem> ().Play ();
+		UnityEngine.Object.Destroy (boom, 1f);
 		UnityEngine.Object.Destroy (base.gameObject);
 		var list = TSingleton<Global>.Singleton.m_GameManager.knifeManager.knifeList;
 		// Skill 5 goes to the last two knives and needs at least two; with fewer, the ball is used

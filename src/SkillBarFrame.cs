@@ -58,12 +58,12 @@ public class SkillBarFrame : MonoBehaviour
 	{
 		// The level must be at least 1 because levelDesc is read at level - 1. For example, level
 		// 3 reads levelDesc[2].
-		int num = TSingleton<Global>.Singleton.m_SaveManager.playerData.skillLevel[sc.id];
+		int level = TSingleton<Global>.Singleton.m_SaveManager.playerData.skillLevel[sc.id];
 		TransformHelper.FindChild (transform, "SkillName").GetComponent<Text> ().text = TSingleton <Global>.Singleton.m_LangManager.GetTranslation (sc.name);
-		TransformHelper.FindChild (transform, "SkillLevel").GetComponent<Text> ().text = "LV." + num;
+		TransformHelper.FindChild (transform, "SkillLevel").GetComponent<Text> ().text = "LV." + level;
 		// The level text comes from the config manager's table, is wrapped in a green rich-text
 		// tag and fills the first placeholder of the translated description.
-		TransformHelper.FindChild (transform, "Describe").GetComponent<Text> ().text = string.Format (TSingleton<Global>.Singleton.m_LangManager.GetTranslation (sc.desc), (object)("<color=#07BE74>" + TSingleton<Global> .Singleton.m_ConfigManager.skillConfigs[sc.id].levelDesc[num - 1] + "</color>"));
+		TransformHelper.FindChild (transform, "Describe").GetComponent<Text> ().text = string.Format (TSingleton<Global>.Singleton.m_LangManager.GetTranslation (sc.desc), "<color=#07BE74>" + TSingleton<Global> .Singleton.m_ConfigManager.skillConfigs[sc.id].levelDesc[level - 1] + "</color>");
 		// Sprites are looked up by skill id. For example, id 4 loads "Skill/little/pic_skill_4".
 		TransformHelper.FindChild (transform, "SkillBarIcon").GetComponent<Image> ().sprite = Resources.Load<Sprite> ("Skill/little/pic_skill_"+sc.id);
 		TransformHelper.FindChild (transform, "bar").GetComponent<Image> ().sprite = Resources.Load<Sprite> ("Skill/bg_frame/bg_skill_"+sc.id);

@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// Drop target for the first skill slot. A drop counts when the shared DragParent becomes empty
-/// while bhave is set.
+/// while isDragOver is set.
 /// </summary>
 public class SkillBarReceiver : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 {
@@ -16,7 +16,7 @@ public class SkillBarReceiver : MonoBehaviour,IPointerEnterHandler,IPointerExitH
 	[SerializeField]
 	private SkillBarFrame myParent;
     SkillConfig skillConfig;
-	bool bhave = false;
+	bool isDragOver = false;
 	Tween exitTween;
 
 
@@ -39,12 +39,12 @@ public class SkillBarReceiver : MonoBehaviour,IPointerEnterHandler,IPointerExitH
 		Debug.LogError ("-------------------------------1111111OnPointerEnter");
         try
         {
-           // Any exception here is only logged, and bhave keeps its previous value.
-           bhave= dragParent.childCount == 0? false:true;
+           // Any exception here is only logged, and isDragOver keeps its previous value.
+           isDragOver= dragParent.childCount == 0? false:true;
         }
         catch { Debug.Log("pause"); }
 		
-        if (bhave)
+        if (isDragOver)
         {
             // The dragged icon's object name must parse as an int that is a key of skillConfigs.
             skillConfig = (TSingleton<Global>.Singleton.m_ConfigManager.skillConfigs)[int.Parse(dragParent.GetChild(0).name)];
@@ -57,47 +57,47 @@ public class SkillBarReceiver : MonoBehaviour,IPointerEnterHandler,IPointerExitH
     {
         // Cleared 0.1 s late, so a release just after leaving still reaches Update; coming back
         // in before then cancels it.
-        exitTween = DOVirtual.DelayedCall(0.1f, () => bhave = false);
+        exitTween = DOVirtual.DelayedCall(0.1f, () => isDragOver = false);
 
     }
 
 	private IEnumerator DragSkillCoroutine()
 	{
-		while (bhave) {
+		while (isDragOver) {
 			yield return 0;
 			if (dragParent.childCount == 0) {
-				bhave = false;
+				isDragOver = false;
 			}
 		}
 	}
 
 	private void Update()
 	{
-		if (bhave && dragParent.childCount == 0) {
-			int index1 = 0, index2 = 0;
+		if (isDragOver && dragParent.childCount == 0) {
+			int thisSlotSkill = 0, otherSlotSkill = 0;
 			// State 3 marks the first-slot skill and 4 the second. If nothing matches, the index
 			// stays 0.
 			foreach (var kv in TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState) {
-				if (kv.Value == 3) {
-					index1 = kv.Key;
-				} else if (kv.Value == 4) {
-					index2 = kv.Key;
+				if (kv.Value == (int)STATE_TYPE.inuse1) {
+					thisSlotSkill = kv.Key;
+				} else if (kv.Value == (int)STATE_TYPE.inuse2) {
+					otherSlotSkill = kv.Key;
 				}
 			}
 			// If the dropped skill already holds the second slot, nothing changes. Otherwise the
 			// old first-slot skill falls to state 2 and the dropped one becomes 3.
-			if (index1 != 0 && this.skillConfig.id != index2) {
-				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [index1] = 2;
+			if (thisSlotSkill != 0 && this.skillConfig.id != otherSlotSkill) {
+				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [thisSlotSkill] = (int)STATE_TYPE.own;
 			}
-			Debug.LogError(this.skillConfig.id+"     ------11111111111------   "+index2);
-			if (this.skillConfig.id != index2) {
-				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [this.skillConfig.id] = 3;
+			Debug.LogError(this.skillConfig.id+"     ------11111111111------   "+otherSlotSkill);
+			if (this.skillConfig.id != otherSlotSkill) {
+				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [this.skillConfig.id] = (int)STATE_TYPE.inuse1;
 				TSingleton<Global>.Singleton.m_SaveManager.SaveData ();
 			}
 			// Raised on every drop, including the unchanged case.
 			EventManager.TriggerEvent(EVENT_TYPE.UPADETSKILLICON, null);
 
-            bhave = false;
+            isDragOver = false;
 		}
 	}
 }

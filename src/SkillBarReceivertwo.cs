@@ -15,7 +15,7 @@ public class SkillBarReceivertwo : MonoBehaviour,IPointerEnterHandler,IPointerEx
 	[SerializeField]
 	private SkillBarFrame myParent;
     SkillConfig skillConfig;
-	bool bhave = false;
+	bool isDragOver = false;
 	Tween exitTween;
 
 
@@ -38,11 +38,11 @@ public class SkillBarReceivertwo : MonoBehaviour,IPointerEnterHandler,IPointerEx
     
         try
         {
-           bhave= dragParent.childCount == 0? false:true;
+           isDragOver= dragParent.childCount == 0? false:true;
         }
         catch { Debug.Log("pause"); }
 		
-        if (bhave)
+        if (isDragOver)
         {
             // The dragged icon's object name must parse as an int that is a key of skillConfigs.
             skillConfig = (TSingleton<Global>.Singleton.m_ConfigManager.skillConfigs)[int.Parse(dragParent.GetChild(0).name)];
@@ -55,46 +55,46 @@ public class SkillBarReceivertwo : MonoBehaviour,IPointerEnterHandler,IPointerEx
     {
         // Cleared 0.1 s late, so a release just after leaving still reaches Update; coming back
         // in before then cancels it.
-        exitTween = DOVirtual.DelayedCall(0.1f, () => bhave = false);
+        exitTween = DOVirtual.DelayedCall(0.1f, () => isDragOver = false);
 
     }
 
 	private IEnumerator DragSkillCoroutine()
 	{
-		while (bhave) {
+		while (isDragOver) {
 			yield return 0;
 			if (dragParent.childCount == 0) {
-				bhave = false;
+				isDragOver = false;
 			}
 		}
 	}
 
 	private void Update()
 	{
-		if (bhave && dragParent.childCount == 0) {
-			int index1 = 0, index2 = 0;
-			// Here index1 is the second-slot skill (state 4) and index2 the first-slot skill
+		if (isDragOver && dragParent.childCount == 0) {
+			int thisSlotSkill = 0, otherSlotSkill = 0;
+			// Here thisSlotSkill is the second-slot skill (state 4) and otherSlotSkill the first-slot skill
 			// (state 3).
 			foreach (var kv in TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState) {
-				if (kv.Value == 4) {
-					index1 = kv.Key;
-				} else if (kv.Value == 3) {
-					index2 = kv.Key;
+				if (kv.Value == (int)STATE_TYPE.inuse2) {
+					thisSlotSkill = kv.Key;
+				} else if (kv.Value == (int)STATE_TYPE.inuse1) {
+					otherSlotSkill = kv.Key;
 				}
 			}
 			// If the dropped skill already holds the first slot, nothing changes. Otherwise the
 			// old second-slot skill falls to 2 and the dropped one becomes 4.
-			if (index1 != 0 && this.skillConfig.id != index2) {
-				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [index1] = 2;
+			if (thisSlotSkill != 0 && this.skillConfig.id != otherSlotSkill) {
+				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [thisSlotSkill] = (int)STATE_TYPE.own;
 			}
-			Debug.LogError(this.skillConfig.id+"     ------222222------   "+index2);
-			if (this.skillConfig.id != index2) {
-				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [this.skillConfig.id] = 4;
+			Debug.LogError(this.skillConfig.id+"     ------222222------   "+otherSlotSkill);
+			if (this.skillConfig.id != otherSlotSkill) {
+				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [this.skillConfig.id] = (int)STATE_TYPE.inuse2;
 				TSingleton<Global>.Singleton.m_SaveManager.SaveData ();
 			}
 			EventManager.TriggerEvent(EVENT_TYPE.UPADETSKILLICON, null);
 
-            bhave = false;
+            isDragOver = false;
 		}
 	}
 }

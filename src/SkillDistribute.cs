@@ -14,19 +14,19 @@ public class SkillDistribute
 	private SkillDataRuntime[] skills = null;
 
 	/// <summary>
-	/// id holds the equipped ids, the first-slot id first when both are set. Only interval skills
+	/// ids holds the equipped ids, the first-slot id first when both are set. Only interval skills
 	/// get a random start offset.
 	/// </summary>
-	public void Init(int[] id){
+	public void Init(int[] ids){
 		knifeManager = TSingleton<Global>.Singleton.m_GameManager.knifeManager;
 		pieceManager = TSingleton<Global>.Singleton.m_GameManager.pieceManager;
 		count = 0;
 
-		skills = new SkillDataRuntime[id.Length];
-		for (int i = 0; i < id.Length; i++) {
+		skills = new SkillDataRuntime[ids.Length];
+		for (int i = 0; i < ids.Length; i++) {
 			skills [i] = new SkillDataRuntime ();
-			skills [i].id = id[i];
-			skills [i].skill = SkillManager.CreateSkill(id[i]);
+			skills [i].id = ids[i];
+			skills [i].skill = SkillManager.CreateSkill(ids[i]);
 			// The match is on the direct base type only.
 			if (skills [i].skill.GetType ().BaseType == typeof(IntervalSkill)) {
 				CalStart (i);
@@ -43,24 +43,24 @@ public class SkillDistribute
 		// or the knife order is left flipped.
 		knifeManager.knifeList.Reverse();
 
-		int isFrist = 0;
+		int slot = 0;
 
 		for (int i = 0; i < skills.Length; i++) {
-			// State 3 passes isFrist 1 and state 4 passes 2. A skill in neither state is skipped.
-			if (TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] == 3) {
-				isFrist = 1;
+			// State 3 passes slot 1 and state 4 passes 2. A skill in neither state is skipped.
+			if (TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] == (int)STATE_TYPE.inuse1) {
+				slot = 1;
 				if (skills [i].skill.GetType ().BaseType == typeof(IntervalSkill)) {
-					this.Distribute_Interval (i, isFrist);
+					this.Distribute_Interval (i, slot);
 				} else if (skills [i].skill.GetType ().BaseType == typeof(PassiveSkill)) {
 					this.Distribute_Passive (i);
 				} else {
 					Debug.LogError ("技能分发错误");
 				}
 			}
-			if (TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] == 4) {
-				isFrist = 2;
+			if (TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] == (int)STATE_TYPE.inuse2) {
+				slot = 2;
 				if (skills [i].skill.GetType ().BaseType == typeof(IntervalSkill)) {
-					this.Distribute_Interval (i, isFrist);
+					this.Distribute_Interval (i, slot);
 				} else if (skills [i].skill.GetType ().BaseType == typeof(PassiveSkill)) {
 					this.Distribute_Passive (i);
 				} else {
@@ -76,14 +76,14 @@ public class SkillDistribute
 
 
 
-	private void Distribute_Interval(int index,int isFrist ){
+	private void Distribute_Interval(int index,int slot ){
 		int length = knifeManager.knifeList.Count;
 
 		int next = skills [index].next;
 		int interval = next - count;
 		// A first-slot skill fills from the start of the list and a second-slot skill from the
 		// end.
-		if (isFrist == 1 && skills.Length == 2) {
+		if (slot == 1 && skills.Length == 2) {
 			
 			// Skill 5 covers two knives and skill 6 covers three only when the list is longer than
 			// that. Otherwise they go to a single knife like any id above 0. Each .skill read
@@ -101,7 +101,7 @@ public class SkillDistribute
 			}
            
 		} 
-		else if (isFrist == 2 && skills.Length == 2) {
+		else if (slot == 2 && skills.Length == 2) {
 			
 			if (skills [1].skill.id == 5 &&knifeManager.knifeList.Count > 2) {
 				knifeManager.knifeList [knifeManager.knifeList.Count - 1].AddSkill (skills [1].skill);
@@ -118,7 +118,7 @@ public class SkillDistribute
 			Debug.LogError ("don^t have skill 2");
 		}
 
-		if (isFrist == 1 && skills.Length == 1) {
+		if (slot == 1 && skills.Length == 1) {
 
 			if (skills [0].skill.id == 5 &&knifeManager.knifeList.Count > 2) {
 				for (int i = 0; i < 2; i++) {
@@ -133,7 +133,7 @@ public class SkillDistribute
 			}
 
 		} 
-		else if (isFrist == 2 && skills.Length == 1) {
+		else if (slot == 2 && skills.Length == 1) {
 
 			if (skills [0].skill.id == 5 &&knifeManager.knifeList.Count > 2) {
 				knifeManager.knifeList [knifeManager.knifeList.Count - 1].AddSkill (skills [0].skill);
@@ -159,11 +159,11 @@ public class SkillDistribute
 	public void SetFristSkill(int skillId)
 	{
 		for (int i = 0; i < skills.Length; ++i) {
-			if (TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] == 3) {
-				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] = 2;
+			if (TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] == (int)STATE_TYPE.inuse1) {
+				TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skills [i].id] = (int)STATE_TYPE.own;
 			}
 		}
-		TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skillId] = 3;
+		TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [skillId] = (int)STATE_TYPE.inuse1;
 		TSingleton<Global>.Singleton.m_SaveManager.SaveData ();
 		TSingleton<Global> .Singleton.m_GameManager.skillManager.Init ();
 		EventManager.TriggerEvent (EVENT_TYPE.OnChangeSkillIcion, null);

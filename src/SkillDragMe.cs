@@ -73,17 +73,16 @@ public class SkillDragMe : MonoBehaviour , IBeginDragHandler, IDragHandler, IEnd
 			this.Init();
 		}
 		this.skillConfig = sc;
-		Sprite sp = null;
-		this.image.sprite = sp;
+		this.image.sprite = null;
 		gameObject.SetActive(true);
 
 		// State 0 greys the icon and state 1 shows the parent's second child. Other states change
 		// neither.
 		switch (TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState [sc.id]) {
-		case 0:
+		case (int)STATE_TYPE.notown:
 			image.color = Color.gray;
 			break;
-		case 1:
+		case (int)STATE_TYPE.newget:
                 transform.parent.GetChild(1).gameObject.SetActive(true);
 			break;
 		}

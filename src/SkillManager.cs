@@ -28,19 +28,19 @@ public class SkillManager
 	public void Init()
 	{
 		skillList.Clear ();
-		int index1 = 0, index2 = 0;
+		int firstSlotSkill = 0, secondSlotSkill = 0;
 		foreach (var kv in TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState) {
-			if (kv.Value == 3) {
-				index1 = kv.Key;
-			} else if (kv.Value == 4) {
-				index2 = kv.Key;
+			if (kv.Value == (int)STATE_TYPE.inuse1) {
+				firstSlotSkill = kv.Key;
+			} else if (kv.Value == (int)STATE_TYPE.inuse2) {
+				secondSlotSkill = kv.Key;
 			}
 		} 
-		if (index1 !=0) {
-			skillList.Add (index1);
+		if (firstSlotSkill !=0) {
+			skillList.Add (firstSlotSkill);
 		}
-		if (index2 !=0) {
-			skillList.Add (index2);
+		if (secondSlotSkill !=0) {
+			skillList.Add (secondSlotSkill);
 		}
 
 		skillDistribute.Init (skillList.ToArray());
@@ -91,22 +91,22 @@ public class SkillManager
 		case 11:
 			return new Skill_Score ();
 		case 12:
-			return new Skill_Goid ();
+			return new Skill_Gold ();
 		}
 		if (skill != null) {
 			skill.intervalLength = SkillManager.GetInterval (skillID);
 		}
-		return (Skill)skill;
+		return skill;
 	}
 
-	private static int GetInterval(int index){
+	private static int GetInterval(int skillId){
 		// Level 0 gives interval 0. Otherwise param1[level - 1] is truncated to int, so level 2
 		// reads param1[1].
-		var num = TSingleton<Global>.Singleton.m_SaveManager.playerData.skillLevel [index] - 1;
-		if (num == -1) {
+		var levelIndex = TSingleton<Global>.Singleton.m_SaveManager.playerData.skillLevel [skillId] - 1;
+		if (levelIndex == -1) {
 			return 0;
 		}
-		return (int)TSingleton<Global>.Singleton.m_ConfigManager.skillConfigs [index].param1[num];
+		return (int)TSingleton<Global>.Singleton.m_ConfigManager.skillConfigs [skillId].param1[levelIndex];
 	}
 
 	public void ChangeFirstSkill(int skillId)

@@ -46,14 +46,14 @@ public class Skill_Double : IntervalSkill
     {
         //转移飞刀节点
         knifeManager = TSingleton<Global>.Singleton.m_GameManager.knifeManager;
-        List<Knife> list1 = knifeManager.knifeList;
-        List<Knife> currentKnife1 = knifeManager.currentKnife;
+        List<Knife> knifeList = knifeManager.knifeList;
+        List<Knife> currentKnives = knifeManager.currentKnife;
         // Takes the last two entries of knifeList; Init runs on each knife's skills after it is
         // added to currentKnife.
         for (int i = 1; i <= 2; i++)
         {
-            Knife k = list1[list1.Count - i];
-            currentKnife1.Add(k);
+            Knife k = knifeList[knifeList.Count - i];
+            currentKnives.Add(k);
 
 
             for (int j = 0; j < k.skills.Count; j++)
@@ -63,9 +63,9 @@ public class Skill_Double : IntervalSkill
         }
         Debug.LogError(knifeManager.currentKnife[0].gameObject.activeSelf + "  0   " + knifeManager.currentKnife[1].gameObject.activeSelf + "  1   ");
 
-        currentKnife1[0].transform.SetParent(knifeManager.knifeRoot[0]);
-        currentKnife1[0].gameObject.name = "sadiao";
-        currentKnife1[1].transform.SetParent(knifeManager.knifeRoot[1]);
+        currentKnives[0].transform.SetParent(knifeManager.knifeRoot[0]);
+        currentKnives[0].gameObject.name = "sadiao";
+        currentKnives[1].transform.SetParent(knifeManager.knifeRoot[1]);
 
         if (linePrefab == null)
         {
@@ -388,32 +388,32 @@ public class Skill_Magic : IntervalSkill
     /// </summary>
     void Magic()
     {
-        List<Knife> currentKnifes = knifeManager.knifeOnTarget;
+        List<Knife> knivesOnTarget = knifeManager.knifeOnTarget;
         // Iterates backwards because matching entries are removed from knifeOnTarget inside the
         // loop.
-        for (int i = currentKnifes.Count - 1; i >= 0; i--)
+        for (int i = knivesOnTarget.Count - 1; i >= 0; i--)
         {
             // Shortest angular gap: 350 and 10 differ by 340, folded to 20.
-            float ot = Mathf.Abs(knife.angle - currentKnifes[i].angle);
-            if (ot > 180f)
+            float angleGap = Mathf.Abs(knife.angle - knivesOnTarget[i].angle);
+            if (angleGap > 180f)
             {
-                ot = 360f - ot;
+                angleGap = 360f - angleGap;
             }
-            if (ot < coinAngle)
+            if (angleGap < coinAngle)
             {
-                Coin gb = GameObject.Instantiate(Goid.coinPrefab).GetComponent<Coin>();
-                gb.transform.position = currentKnifes[i].transform.position;
+                Coin coin = GameObject.Instantiate(Gold.coinPrefab).GetComponent<Coin>();
+                coin.transform.position = knivesOnTarget[i].transform.position;
 
-                piece.PlaceItem(gb, 0.4f);
-                gb.transform.localEulerAngles = currentKnifes[i].transform.localEulerAngles;
+                piece.PlaceItem(coin, 0.4f);
+                coin.transform.localEulerAngles = knivesOnTarget[i].transform.localEulerAngles;
 
                 //爆炸
-                GameObject boomX = GameObject.Instantiate(boom, gb.transform);
-                boomX.transform.position = currentKnifes[i].transform.position + new Vector3(0f, 0f, -2f);
+                GameObject boomX = GameObject.Instantiate(boom, coin.transform);
+                boomX.transform.position = knivesOnTarget[i].transform.position + new Vector3(0f, 0f, -2f);
                 boomX.GetComponent<ParticleSystem>().Play();
                 GameObject.Destroy(boomX, 5);
-                GameObject.Destroy(currentKnifes[i].gameObject);
-                currentKnifes.RemoveAt(i);
+                GameObject.Destroy(knivesOnTarget[i].gameObject);
+                knivesOnTarget.RemoveAt(i);
             }
         }
     }
@@ -516,12 +516,12 @@ public class Skill_Fire : IntervalSkill
         {
             // Uses the same folded angle gap as Magic: every stuck knife within 60 degrees is
             // knocked off.
-            float ot = Mathf.Abs(knife.angle - knifeManager.knifeOnTarget[i].angle);
-            if (ot > 180f)
+            float angleGap = Mathf.Abs(knife.angle - knifeManager.knifeOnTarget[i].angle);
+            if (angleGap > 180f)
             {
-                ot = 360f - ot;
+                angleGap = 360f - angleGap;
             }
-            if (ot < fireAngle)
+            if (angleGap < fireAngle)
             {
                 knifeManager.knifeOnTarget[i].DefaultFail();
             }
@@ -550,8 +550,8 @@ public class Skill_Ice : IntervalSkill
         // Looked up once under MainCanvas and cached in a static field for all ice knives.
         if (snow_bg == null)
         {
-            var do1 = GameObject.Find("MainCanvas");
-            snow_bg = TransformHelper.FindChild(do1.transform, "skill_snow_bg").gameObject;
+            var mainCanvas = GameObject.Find("MainCanvas");
+            snow_bg = TransformHelper.FindChild(mainCanvas.transform, "skill_snow_bg").gameObject;
         }
 
         snow.SetActive(true);
@@ -611,8 +611,8 @@ public class Skill_Score : PassiveSkill
 
     void AddScore()
     {
-        bool flag1 = false;
-        bool flag2 = false;
+        bool neighbourOnPositiveSide = false;
+        bool neighbourOnNegativeSide = false;
         //计算平台刀之间的距离
         knife.transform.SetParent(piece.transform);
         knife.transform.position = knife.CalLocalPos(knife.transform.position - piece.transform.position);
@@ -642,22 +642,22 @@ public class Skill_Score : PassiveSkill
 
             if (distance < interval && distance > 0f)
             {
-                flag1 = true;
+                neighbourOnPositiveSide = true;
             }
             else if (distance > -interval && distance < 0f)
             {
-                flag2 = true;
+                neighbourOnNegativeSide = true;
             }
         }
         // Neighbours on both sides within interval give the large bonus; only one side gives the
         // small one.
-        if (flag1 && flag2)
+        if (neighbourOnPositiveSide && neighbourOnNegativeSide)
         {
             Score.AddScore(doubleScoreUp);
             Score.LvScore(doubleScoreUp);
             EventManager.TriggerEvent(EVENT_TYPE.OnScoreChangeTextAnimation, doubleScoreUp);
         }
-        else if (flag1 || flag2)
+        else if (neighbourOnPositiveSide || neighbourOnNegativeSide)
         {
             Score.AddScore(scoreUp);
             Score.LvScore(scoreUp);
@@ -667,11 +667,11 @@ public class Skill_Score : PassiveSkill
 }
 
 
-public class Skill_Goid : PassiveSkill
+public class Skill_Gold : PassiveSkill
 {
     public float probability;
-    int goid = 1;
-    public Skill_Goid()
+    int coinAmount = 1;
+    public Skill_Gold()
     {
         id = 12;
         name = "金币";
@@ -682,16 +682,16 @@ public class Skill_Goid : PassiveSkill
 
     public override bool OnSuccess()
     {
-        GetGoid();
+        GetGold();
         return true;
     }
-    void GetGoid()
+    void GetGold()
     {
         // probability is a percentage: 25 means roughly one hit in four gives a coin.
-        var probality = Random.Range(0f, 100f);
-        if (probality < probability)
+        var roll = Random.Range(0f, 100f);
+        if (roll < probability)
         {
-            TSingleton<Global>.Singleton.m_SaveManager.ChangeCoin(goid);
+            TSingleton<Global>.Singleton.m_SaveManager.ChangeCoin(coinAmount);
             piece.PlaceItem(knife);
             EventManager.TriggerEvent(EVENT_TYPE.OnHitCoin, knife.transform.position);
         }
@@ -719,7 +719,7 @@ public class Skill_Star : IntervalSkill
     }
 
     /// <summary>
-    /// Declared but not read by the methods shown.
+    /// Not read anywhere.
     /// </summary>
     RangeInt ri = new RangeInt(10, 80);
 

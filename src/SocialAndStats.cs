@@ -46,12 +46,12 @@ public class SocialAndStats
 	}
 
 	#region 观看广告管理
-	private void OnRewardAdFinish(object pram)
+	private void OnRewardAdFinish(object param)
 	{
 		OnCustomEvent ("Reward_Finish");
 	}
 
-	private void OnRewardAdClosed(object pram)
+	private void OnRewardAdClosed(object param)
 	{
 		OnCustomEvent ("Reward_Close");
 	}
@@ -77,13 +77,13 @@ public class SocialAndStats
 			if (dic == null || dic.Count == 0) {
 				Firebase.Analytics.FirebaseAnalytics.LogEvent (name);
 			} else {
-				var prams = new Firebase.Analytics.Parameter[dic.Count];
+				var parameters = new Firebase.Analytics.Parameter[dic.Count];
 				int i = 0;
 				foreach (var kv in dic) {
-					prams [i] = new Firebase.Analytics.Parameter (kv.Key, kv.Value.ToString ());
+					parameters [i] = new Firebase.Analytics.Parameter (kv.Key, kv.Value.ToString ());
 					i++;
 				}
-				Firebase.Analytics.FirebaseAnalytics.LogEvent (name, prams);
+				Firebase.Analytics.FirebaseAnalytics.LogEvent (name, parameters);
 			}
 		}
 	}

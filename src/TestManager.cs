@@ -6,7 +6,7 @@ using UnityEngine;
 public class TestManager : MonoBehaviour 
 {
 	static TestManager mInstance;
-	AndroidJavaClass mainActivity;
+	AndroidJavaClass unityPlayer;
 	AndroidJavaClass jc;
 	AndroidJavaObject jo;
 
@@ -25,9 +25,9 @@ public class TestManager : MonoBehaviour
 	void Init()
 	{
 		// The null checks mean a repeated Init reuses the existing handles.
-		if(mainActivity == null)
+		if(unityPlayer == null)
         {
-			mainActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		}
 
 		if(jc == null)
@@ -37,7 +37,7 @@ public class TestManager : MonoBehaviour
 
 		if(jo == null)
         {
-			jo = mainActivity.GetStatic<AndroidJavaObject>("currentActivity");
+			jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		}
 
 		// The plugin's init runs only once both Java handles exist.

@@ -27,29 +27,29 @@ public class TextSpacing : BaseMeshEffect
         vh.GetUIVertexStream(vertexList);
         int vertexCount = vh.currentIndexCount;
         string[] splitStr = txtComponent.text.Split('\n');
-        Line[] textArray = new Line[splitStr.Length];
+        Line[] lines = new Line[splitStr.Length];
 
-        for (int i = 0; i < textArray.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
             if (i == 0)
             {
                 // The +1 covers the newline at the end of every line except the last.
-                textArray[i] = new Line(0, splitStr[i].Length + 1);
+                lines[i] = new Line(0, splitStr[i].Length + 1);
             }
-            else if (i > 0 && i < textArray.Length - 1)
+            else if (i > 0 && i < lines.Length - 1)
             {
-                textArray[i] = new Line(textArray[i - 1].EndVertexIndex + 1, splitStr[i].Length + 1);
+                lines[i] = new Line(lines[i - 1].EndVertexIndex + 1, splitStr[i].Length + 1);
             }
             else
             {
-                textArray[i] = new Line(textArray[i - 1].EndVertexIndex + 1, splitStr[i].Length);
+                lines[i] = new Line(lines[i - 1].EndVertexIndex + 1, splitStr[i].Length);
             }
         }
 
-        for (int i = 0; i < textArray.Length; i++)
+        for (int i = 0; i < lines.Length; i++)
         {
             // Starting at +6 skips the first glyph's six stream vertices.
-            for (int j = textArray[i].StartVertexIndex + 6; j <= textArray[i].EndVertexIndex; j++)
+            for (int j = lines[i].StartVertexIndex + 6; j <= lines[i].EndVertexIndex; j++)
             {
                 // The bounds check covers lines whose counted characters run past the vertex
                 // stream.
@@ -58,7 +58,7 @@ public class TextSpacing : BaseMeshEffect
                     UIVertex uiVertex = vertexList[j];
                     // Integer division gives whole glyph steps: an offset of 6–11 moves by 1 ×
                     // spacing, 12–17 by 2 ×.
-                    uiVertex.position += new Vector3((_textSpacing) * ((j - textArray[i].StartVertexIndex) / 6), 0, 0);
+                    uiVertex.position += new Vector3((_textSpacing) * ((j - lines[i].StartVertexIndex) / 6), 0, 0);
                     vertexList[j] = uiVertex;
 
                     // Each glyph has six stream vertices but four mesh vertices; stream 0–2 map to

@@ -62,8 +62,7 @@ public class U3DPayConfig : MonoBehaviour
             || payIndexMaps.Count == 0
             || !payIndexMaps.ContainsKey(chargeId)) return null;
         
-        PayItem item = payIndexMaps[chargeId];
-        return item;
+        return payIndexMaps[chargeId];
     }
 
     /// <summary>
@@ -73,16 +72,16 @@ public class U3DPayConfig : MonoBehaviour
     {
         List<string> list = new List<string>();
 
-        U3DPayConfig mInstance = Instance;
-        if (mInstance == null)
+        U3DPayConfig config = Instance;
+        if (config == null)
         {
-            mInstance = GameObject.FindObjectOfType<U3DPayConfig>();
+            config = GameObject.FindObjectOfType<U3DPayConfig>();
         }
 
         // Throws if no U3DPayConfig exists in the scene.
-        for (int i = 0; i < mInstance.GPPayItems.Count; i++)
+        for (int i = 0; i < config.GPPayItems.Count; i++)
         {
-            PayItem item =mInstance.GPPayItems[i];
+            PayItem item =config.GPPayItems[i];
 
             if (item == null) continue;
 
@@ -97,7 +96,7 @@ public class U3DPayConfig : MonoBehaviour
 
             // Names come from the MI fields when isMIPay is set, else from the Google Play fields;
             // empty names are still included.
-            if (mInstance.isMIPay)
+            if (config.isMIPay)
             {
                 list.Add(item.miName);
             }

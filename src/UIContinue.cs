@@ -75,7 +75,7 @@ public class UIContinue : MonoBehaviour {
         });
 	}
 
-    private void OnRewardAdFinished(object pram) {
+    private void OnRewardAdFinished(object param) {
         DOVirtual.DelayedCall(0.1f, () => {
             Global.Singleton.m_GameManager.pieceManager.GetCurrentPiece().ChangeColor(new Color(1,1,1,1));
             Global.Singleton.m_GameManager.pieceManager.GetCurrentPiece().pause = false;

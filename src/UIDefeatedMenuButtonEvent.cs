@@ -164,7 +164,7 @@ public class UIDefeatedMenuButtonEvent : MonoBehaviour {
         });
     }
 
-    private void OnAdFinish(object pram) {
+    private void OnAdFinish(object param) {
         DOVirtual.DelayedCall(0.1f, () => {
             if (isAdCoin)
             {
@@ -184,7 +184,7 @@ public class UIDefeatedMenuButtonEvent : MonoBehaviour {
         EventManager.StopListening(EVENT_TYPE.OnRewardAdFinish, OnAdFinish);
     }
 
-    private void OnCloseSkillAndKnifeMenu(object pram) {
+    private void OnCloseSkillAndKnifeMenu(object param) {
         EventManager.StartListening(EVENT_TYPE.OnRewardAdFinish, OnAdFinish);
     }
 }

@@ -8,8 +8,8 @@ using UnityEngine.UI;
 /// </summary>
 public class UIGameMenu : MonoBehaviour
 {
-    GameObject ScoreEffect;
-    GameObject Test;
+    GameObject sparklePrefab;
+    GameObject sparkle;
     public GameObject ComBoObj;
     public GameObject perfectObj;
     public GameObject PicePanle;
@@ -101,16 +101,16 @@ public class UIGameMenu : MonoBehaviour
         bInit = true;
         NowSkills.Clear();
         // A skill id of 0 counts as "no skill in this slot", so a real skill can never use id 0.
-        int one = 0;
-        int two = 0;
+        int firstSlotSkill = 0;
+        int secondSlotSkill = 0;
         // If several skills carry the same slot state, the last one enumerated wins that slot.
         foreach(var item in TSingleton<Global>.Singleton.m_SaveManager.playerData.skillState)
         {
-            if (item.Value == (int)STATE_TYPE.inuse1) one = item.Key;
-            if (item.Value == (int)STATE_TYPE.inuse2) two = item.Key;
+            if (item.Value == (int)STATE_TYPE.inuse1) firstSlotSkill = item.Key;
+            if (item.Value == (int)STATE_TYPE.inuse2) secondSlotSkill = item.Key;
         }
-        if(one!=0) NowSkills.Add(one);
-        if(two!=0) NowSkills.Add(two);
+        if(firstSlotSkill!=0) NowSkills.Add(firstSlotSkill);
+        if(secondSlotSkill!=0) NowSkills.Add(secondSlotSkill);
         // Both slots are reset first so a slot emptied since the last refresh shows the
         // empty-skill sprite; skillIcon needs at least two entries.
         for (int i = 0; i < 2; i++)
@@ -227,13 +227,13 @@ public class UIGameMenu : MonoBehaviour
             skillImage.rectTransform.anchoredPosition += new Vector2(40, 0);
     }
 
-    void OnScoreChangeAnimation(object pram)
+    void OnScoreChangeAnimation(object param)
     {
         GameObject score = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("score", PREFAB_TYPE.EFFECT,1);
         score.transform.SetParent(transform);
         score.transform.localScale = Vector3.zero;
         Text text = score.GetComponent<Text>();
-        text.text = "+"+pram.ToString();
+        text.text = "+"+param.ToString();
         // Pooled text may come back faded out from its previous use, so alpha is reset before
         // animating.
         text.DOFade(1, 0);
@@ -244,43 +244,43 @@ public class UIGameMenu : MonoBehaviour
         text.DOFade(0, 0.4f).SetDelay(0.8f).OnComplete(() => {
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(score, PREFAB_TYPE.EFFECT);
         });
-        ScoreEffect=Resources.Load<GameObject>("effect/effect_myself/SparkleBlue");
+        sparklePrefab=Resources.Load<GameObject>("effect/effect_myself/SparkleBlue");
         // Sparkle is a fresh instance per call, not pooled; it is destroyed 0.5s after its 1s
         // flight ends.
-        Test = Instantiate<GameObject>(ScoreEffect);
-        Test.transform.localScale = new Vector3(1,1,1);
-        Test.transform.SetParent(PicePanle.transform);
-        Test.transform.position = new Vector3(0, 0, -2);
-        Test.GetComponent<ParticleSystem>().Play();
-        Test.transform.DOMove(new Vector3(-4, 8.5f, -2), 1.0f, true);
-        Destroy(Test,1.5f);
+        sparkle = Instantiate<GameObject>(sparklePrefab);
+        sparkle.transform.localScale = new Vector3(1,1,1);
+        sparkle.transform.SetParent(PicePanle.transform);
+        sparkle.transform.position = new Vector3(0, 0, -2);
+        sparkle.GetComponent<ParticleSystem>().Play();
+        sparkle.transform.DOMove(new Vector3(-4, 8.5f, -2), 1.0f, true);
+        Destroy(sparkle,1.5f);
     }
 
-    void OnHitStar(object pram)
+    void OnHitStar(object param)
     {
-        Vector3 pos = (Vector3)pram;
-        GameObject coin = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("star", PREFAB_TYPE.EFFECT,1);
-        coin.transform.SetParent(transform.parent);
-        coin.transform.localScale = new Vector3(0.9f, 0.9f, 1);
-        coin.transform.position = pos;
-        coin.transform.DOScale(2, 0.07f).SetEase(Ease.OutQuad);
-        coin.transform.DOScale(1.2f, 0.25f).SetEase(Ease.OutQuad).SetDelay(0.07f);
+        Vector3 pos = (Vector3)param;
+        GameObject star = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("star", PREFAB_TYPE.EFFECT,1);
+        star.transform.SetParent(transform.parent);
+        star.transform.localScale = new Vector3(0.9f, 0.9f, 1);
+        star.transform.position = pos;
+        star.transform.DOScale(2, 0.07f).SetEase(Ease.OutQuad);
+        star.transform.DOScale(1.2f, 0.25f).SetEase(Ease.OutQuad).SetDelay(0.07f);
         float time = 0.15f;
         // Flight starts after 0.15s, letting the 0.07s pop and part of the 0.25s settle play
         // first.
-        coin.transform.DOBlendableLocalRotateBy(new Vector3(0, 0, (Random.Range(0, 100) >= 50) ? 360 : -360), 0.7f, RotateMode.FastBeyond360).SetDelay(time).SetEase(Ease.OutQuad);
-        coin.transform.DOMove(scoreText.transform.position, 0.7f).SetDelay(time).SetEase(Ease.OutQuad);
+        star.transform.DOBlendableLocalRotateBy(new Vector3(0, 0, (Random.Range(0, 100) >= 50) ? 360 : -360), 0.7f, RotateMode.FastBeyond360).SetDelay(time).SetEase(Ease.OutQuad);
+        star.transform.DOMove(scoreText.transform.position, 0.7f).SetDelay(time).SetEase(Ease.OutQuad);
         // Shrinks to zero over the last 0.1s of the 0.7s flight so it vanishes at the score text.
-        coin.transform.DOScale(0, 0.1f).SetDelay(time+0.6f).SetEase(Ease.OutQuad);
+        star.transform.DOScale(0, 0.1f).SetDelay(time+0.6f).SetEase(Ease.OutQuad);
 
         GameObject effect = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("skillball_boom", PREFAB_TYPE.EFFECT, 1);
         effect.transform.localScale = new Vector3(2, 2, 2);
         effect.transform.position = pos;
 
-        // Coin and burst return to the pool at 0.85s, when flight and shrink are done.
+        // Star and burst return to the pool at 0.85s, when flight and shrink are done.
         DOVirtual.DelayedCall(0.7f + time, () =>
         {          
-            TSingleton<PrefabPoolManager>.Singleton.DespawnObject(coin, PREFAB_TYPE.EFFECT);
+            TSingleton<PrefabPoolManager>.Singleton.DespawnObject(star, PREFAB_TYPE.EFFECT);
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(effect, PREFAB_TYPE.EFFECT);
         });
     }
@@ -305,10 +305,10 @@ public class UIGameMenu : MonoBehaviour
         DefBg.transform.gameObject.SetActive(false);
     }
 
-    public void ComBo(object conboNum)
+    public void ComBo(object comboNum)
     {
         TSingleton<Global>.Singleton.m_AudioManager.PlaySFX(AUDIO_SFX.COMBO, false);
-        int num = (int)conboNum;
+        int num = (int)comboNum;
         // Sound plays even after game over; the banner and bonus do not.
         if (Global.GameState != GAME_STATE.OnOver)
         {

@@ -35,7 +35,7 @@ public class UIGoldPanel : MonoBehaviour
         EventManager.StopListening(EVENT_TYPE.OnHitCoin, OnHitCoin);
     }
 
-    void OnCoinChanged(object pram)
+    void OnCoinChanged(object param)
     {
     }
 
@@ -45,21 +45,21 @@ public class UIGoldPanel : MonoBehaviour
             return;
     }
 
-    void OnCoinChangeAnimation(object pram)
+    void OnCoinChangeAnimation(object param)
     {
         // Payload is {count, x, y}; count is truncated to int and capped at 20 coins.
-        float[] cons = (float[])pram;
+        float[] payload = (float[])param;
         // z is 0 here, regardless of the source depth.
-        Vector3 origionalPos = new Vector3(cons[1], cons[2]);
-        for (int i = 0; i < Mathf.Min(20,(int)cons[0]); i++)
+        Vector3 originalPos = new Vector3(payload[1], payload[2]);
+        for (int i = 0; i < Mathf.Min(20,(int)payload[0]); i++)
         {
             GameObject coin = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("coin", PREFAB_TYPE.EFFECT,1);
             coin.transform.SetParent(transform.parent);
             coin.transform.localScale = Vector3.zero;
-            coin.transform.position = origionalPos;
+            coin.transform.position = originalPos;
             // Burst scatter and scale-in both take 0.4s, so the homing flight starts once the
             // burst ends.
-            coin.transform.DOMove(origionalPos+new Vector3(UnityEngine.Random.Range(-1f,1f), UnityEngine.Random.Range(-1f, 1f)), 0.4f).SetEase(Ease.OutBack);
+            coin.transform.DOMove(originalPos+new Vector3(UnityEngine.Random.Range(-1f,1f), UnityEngine.Random.Range(-1f, 1f)), 0.4f).SetEase(Ease.OutBack);
             coin.transform.DOScale(1, 0.4f).SetEase(Ease.OutBack);
             // Random 0.4–0.7s start staggers arrival of the coins.
             float time = UnityEngine.Random.Range(0.4f,0.7f);
@@ -72,10 +72,10 @@ public class UIGoldPanel : MonoBehaviour
         }
     }
 
-    void OnHitCoin(object pram)
+    void OnHitCoin(object param)
     {
         // Payload must be a boxed Vector3 world position; another type throws here.
-        Vector3 pos = (Vector3)pram;
+        Vector3 pos = (Vector3)param;
         GameObject coin = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("coin", PREFAB_TYPE.EFFECT,1);
         coin.transform.SetParent(transform.parent);
         coin.transform.localScale = new Vector3(0.9f, 0.9f, 1);

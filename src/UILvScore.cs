@@ -28,12 +28,12 @@ public class UILvScore : MonoBehaviour
         text.text = string.Empty;
     }
 
-    private void Show(object pram)
+    private void Show(object param)
     {
         text.text = Score.GetLvScore().ToString();
     }
 
-    private void Hide(object pram)
+    private void Hide(object param)
     {
         text.text = string.Empty;
     }

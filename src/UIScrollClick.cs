@@ -47,12 +47,12 @@ public class UIScrollClick : MonoBehaviour,  IPointerClickHandler
 
         // A knifeState of 0 means not owned: only the preview changes and the equipped weapon
         // stays as it is.
-        if (Global.Singleton.m_SaveManager.playerData.knifeState[id]==0)
+        if (Global.Singleton.m_SaveManager.playerData.knifeState[id]==(int)STATE_TYPE.notown)
         {
             uiSelectWeaponButtonEvent.ChangeWeaponLocked(id);
             return;
         }
-        Global.Singleton.m_SaveManager.playerData.knifeState[id] = 2;
+        Global.Singleton.m_SaveManager.playerData.knifeState[id] = (int)STATE_TYPE.own;
         Global.Singleton.m_SaveManager.SetWeaponEquiped(int.Parse(pointerEnter.name) - 1);
 
         uiSelectWeaponButtonEvent.ChangeWeapon();

@@ -53,8 +53,8 @@ public class UIScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
         {
             // Skill states 3 and 4 mean equipped in slot 1 or slot 2; both show the select frame
             // and hide the "new" badge.
-            TransformHelper.FindChild(content, kv.Key.ToString()).Find("selectImage").gameObject.SetActive(kv.Value == 3 || kv.Value == 4);
-            if (kv.Value == 3 || kv.Value == 4)
+            TransformHelper.FindChild(content, kv.Key.ToString()).Find("selectImage").gameObject.SetActive(kv.Value == (int)STATE_TYPE.inuse1 || kv.Value == (int)STATE_TYPE.inuse2);
+            if (kv.Value == (int)STATE_TYPE.inuse1 || kv.Value == (int)STATE_TYPE.inuse2)
             {
                 TransformHelper.FindChild(content, kv.Key.ToString()).Find("newImage").gameObject.SetActive(false);
             }
@@ -159,7 +159,7 @@ public class UIScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
         foreach(KeyValuePair<int,SkillConfig> kv in skillList)
         {
             // Skill state 0 means locked; any other value counts as owned.
-            bool owned = !(Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == 0);
+            bool owned = !(Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == (int)STATE_TYPE.notown);
 
             //Image图标帧
             GameObject imageObj = GameObject.Instantiate(imagePrefab, panelList[0].transform);
@@ -188,10 +188,10 @@ public class UIScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                 levelText.text = "LV." + Global.Singleton.m_SaveManager.playerData.skillLevel[kv.Key];
             }
 
-            imageObj.transform.Find("selectImage").gameObject.SetActive(Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == 3 || Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == 4);
+            imageObj.transform.Find("selectImage").gameObject.SetActive(Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == (int)STATE_TYPE.inuse1 || Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == (int)STATE_TYPE.inuse2);
             
             // State 1 means newly gained and not yet seen.
-            if (Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == 1)
+            if (Global.Singleton.m_SaveManager.playerData.skillState[kv.Key] == (int)STATE_TYPE.newget)
             {
                 imageObj.transform.Find("newImage").gameObject.SetActive(true);
             }            
@@ -209,7 +209,7 @@ public class UIScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
 
             // Index i is used for knifeState and the equipped id, so weaponList order must match
             // those.
-            if (Global.Singleton.m_SaveManager.playerData.knifeState[i] != 0)
+            if (Global.Singleton.m_SaveManager.playerData.knifeState[i] != (int)STATE_TYPE.notown)
             {
 
                 go.GetComponent<Image>().sprite = Resources.Load<Sprite>("Art/bg_frame/bg_weapon" + (weaponList[i].type-1));
@@ -219,7 +219,7 @@ public class UIScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
                 knifeImage.SetNativeSize();
 
                 go.transform.Find("selectImage").gameObject.SetActive(Global.Singleton.m_SaveManager.GetWeaponEquiped() == i);
-                if (Global.Singleton.m_SaveManager.playerData.knifeState[i] == 1)
+                if (Global.Singleton.m_SaveManager.playerData.knifeState[i] == (int)STATE_TYPE.newget)
                 {
                     go.transform.Find("newImage").gameObject.SetActive(true);
                 }                
@@ -239,7 +239,7 @@ public class UIScrollView : MonoBehaviour, IBeginDragHandler, IEndDragHandler, I
     public void OnBeginDrag(PointerEventData eventData)
     {
         // Only owned skill icons start a drag; anything else is treated as a page swipe.
-        if (eventData.pointerEnter.CompareTag("SkillIcon") && Global.Singleton.m_SaveManager.playerData.skillState[int.Parse(eventData.pointerEnter.name)]!=0)
+        if (eventData.pointerEnter.CompareTag("SkillIcon") && Global.Singleton.m_SaveManager.playerData.skillState[int.Parse(eventData.pointerEnter.name)]!=(int)STATE_TYPE.notown)
         {
             GameObject go = Instantiate(eventData.pointerEnter, Vector3.zero, Quaternion.identity, skillDragParent);
             go.name = eventData.pointerEnter.name;

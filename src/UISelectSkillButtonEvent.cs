@@ -25,12 +25,12 @@ public class UISelectSkillButtonEvent : MonoBehaviour
         foreach (KeyValuePair<int, int> kv in Global.Singleton.m_SaveManager.playerData.skillState)
         {
             // At start the first skill found for each slot wins; later duplicates are ignored.
-            if (kv.Value == 3 && skillBar1.IsEmtpy())
+            if (kv.Value == (int)STATE_TYPE.inuse1 && skillBar1.IsEmtpy())
             {
                 skillBar1.SetSkill(skillList[kv.Key], true);
             }
 
-            if (kv.Value == 4 && skillBar2.IsEmtpy())
+            if (kv.Value == (int)STATE_TYPE.inuse2 && skillBar2.IsEmtpy())
             {
                 skillBar2.SetSkill(skillList[kv.Key], true);
             }
@@ -46,7 +46,7 @@ public class UISelectSkillButtonEvent : MonoBehaviour
             skillBar2.SetSkill(null, false);
         }
     }
-    public void UpdateSkillIcon(object pram)
+    public void UpdateSkillIcon(object param)
     {
         Debug.LogError("UpdateIcon222222222222222222222222");
         skillList = Global.Singleton.m_ConfigManager.skillConfigs;
@@ -54,12 +54,12 @@ public class UISelectSkillButtonEvent : MonoBehaviour
         {
             // Unlike Start, this overwrites the slots, so the last matching skill in the
             // dictionary wins.
-            if (kv.Value == 3)
+            if (kv.Value == (int)STATE_TYPE.inuse1)
             {
                 skillBar1.SetSkill(skillList[kv.Key], true);
             }
 
-            if (kv.Value == 4)
+            if (kv.Value == (int)STATE_TYPE.inuse2)
             {
                 skillBar2.SetSkill(skillList[kv.Key], true);
             }
@@ -85,7 +85,7 @@ public class UISelectSkillButtonEvent : MonoBehaviour
         EventManager.StopListening(EVENT_TYPE.UPADETSKILLICON, UpdateSkillIcon);
     }
 
-    public void ApphaAnimation()
+    public void AlphaAnimation()
     {
         for (int i = 0; i < AllImages.Count; i++)
         {
@@ -99,28 +99,28 @@ public class UISelectSkillButtonEvent : MonoBehaviour
     /// <summary>
     /// Shakes right, left twice as far, then right, 0.08 s each, then resets to the local origin.
     /// </summary>
-    IEnumerator Tremble(GameObject pobj)
+    IEnumerator Tremble(GameObject icon)
     {
         float startTime = Time.time;
         float disTime = 0.08f;
         float delta = 4;
         while (Time.time < startTime + disTime)
         {
-            pobj.transform.Translate(Time.deltaTime * delta, 0, 0);
+            icon.transform.Translate(Time.deltaTime * delta, 0, 0);
             yield return 0;
         }
         while (Time.time < startTime + disTime * 2)
         {
-            pobj.transform.Translate(Time.deltaTime * -delta * 2, 0, 0);
+            icon.transform.Translate(Time.deltaTime * -delta * 2, 0, 0);
             yield return 0;
         }
         while (Time.time < startTime + disTime * 3)
         {
-            pobj.transform.Translate(Time.deltaTime * delta, 0, 0);
+            icon.transform.Translate(Time.deltaTime * delta, 0, 0);
             yield return 0;
         }
 
-        pobj.transform.localPosition = Vector3.zero;
+        icon.transform.localPosition = Vector3.zero;
     }
 
     /// <param name="name">技能ID</param>
@@ -130,24 +130,24 @@ public class UISelectSkillButtonEvent : MonoBehaviour
 
         // The first tap on a new skill (state 1) marks it seen as state 2 and then goes on to
         // equip it in the same tap.
-        if (Global.Singleton.m_SaveManager.playerData.skillState[id] == 1)
+        if (Global.Singleton.m_SaveManager.playerData.skillState[id] == (int)STATE_TYPE.newget)
         {
-            Global.Singleton.m_SaveManager.playerData.skillState[id] = 2;
+            Global.Singleton.m_SaveManager.playerData.skillState[id] = (int)STATE_TYPE.own;
         }
 
         switch (Global.Singleton.m_SaveManager.playerData.skillState[id])
         {
             // Unequipped skill: fills slot 1 first, then slot 2; with both full the slots shake
             // instead.
-            case 2:
+            case (int)STATE_TYPE.own:
                 if (skillBar1.IsEmtpy())
                 {
-                    Global.Singleton.m_SaveManager.playerData.skillState[id] = 3;
+                    Global.Singleton.m_SaveManager.playerData.skillState[id] = (int)STATE_TYPE.inuse1;
                     skillBar1.SetSkill(skillList[id], false);
                 }
                 else if (skillBar2.IsEmtpy())
                 {
-                    Global.Singleton.m_SaveManager.playerData.skillState[id] = 4;
+                    Global.Singleton.m_SaveManager.playerData.skillState[id] = (int)STATE_TYPE.inuse2;
                     skillBar2.SetSkill(skillList[id], false);
                 }
                 else
@@ -156,19 +156,19 @@ public class UISelectSkillButtonEvent : MonoBehaviour
                     StartCoroutine(Tremble(TransformHelper.FindChild(skillBar2.transform, "SkillBarIcon").gameObject));
                 }
                 break;
-            case 3:
+            case (int)STATE_TYPE.inuse1:
                 // Unequips only if the slot really holds this skill, so state and slot stay in
                 // step.
                 if (skillBar1.skillConfig != null && skillBar1.skillConfig.id == id)
                 {
-                    Global.Singleton.m_SaveManager.playerData.skillState[id] = 2;
+                    Global.Singleton.m_SaveManager.playerData.skillState[id] = (int)STATE_TYPE.own;
                     skillBar1.SetSkill(null, false);
                 }
                 break;
-            case 4:
+            case (int)STATE_TYPE.inuse2:
                 if (skillBar2.skillConfig != null && skillBar2.skillConfig.id == id)
                 {
-                    Global.Singleton.m_SaveManager.playerData.skillState[id] = 2;
+                    Global.Singleton.m_SaveManager.playerData.skillState[id] = (int)STATE_TYPE.own;
                     skillBar2.SetSkill(null, false);
                 }
                 break;

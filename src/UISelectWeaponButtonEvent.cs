@@ -113,11 +113,11 @@ public class UISelectWeaponButtonEvent : MonoBehaviour
             int skill2 = 0;
             foreach(KeyValuePair<int,int> kv in Global.Singleton.m_SaveManager.playerData.skillState)
             {
-                if(kv.Value==3)
+                if(kv.Value==(int)STATE_TYPE.inuse1)
                 {
                     skill1 = kv.Key;
                 }
-                if(kv.Value==4)
+                if(kv.Value==(int)STATE_TYPE.inuse2)
                 {
                     skill2 = kv.Key;
                 }

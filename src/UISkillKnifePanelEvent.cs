@@ -326,7 +326,7 @@ public class UISkillKnifePanelEvent : MonoBehaviour
         });
     }
 
-    private void OnRewardAdFinished(object pram)
+    private void OnRewardAdFinished(object param)
     {
         DOVirtual.DelayedCall(0.1f, delegate
         {
@@ -355,7 +355,7 @@ public class UISkillKnifePanelEvent : MonoBehaviour
         bool bFind = false;
         for (int index = 0; index < TSingleton<Global>.Singleton.m_ConfigManager.weaponConfigs.Count; index++)
         {
-            if (TSingleton<Global>.Singleton.m_SaveManager.playerData.knifeState[index] == 0 && TSingleton<Global>.Singleton.m_ConfigManager.weaponConfigs[index].type == type)
+            if (TSingleton<Global>.Singleton.m_SaveManager.playerData.knifeState[index] == (int)STATE_TYPE.notown && TSingleton<Global>.Singleton.m_ConfigManager.weaponConfigs[index].type == type)
             {
                 bFind = true;
                 break;

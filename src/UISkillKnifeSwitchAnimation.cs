@@ -116,7 +116,7 @@ public class UISkillKnifeSwitchAnimation : MonoBehaviour
 
 	public void OnOpenSkillPanel()
 	{
-		skillPanel.ApphaAnimation();
+		skillPanel.AlphaAnimation();
 		int equiped = TSingleton<Global>.Singleton.m_SaveManager.GetWeaponEquiped();
 		weaponPanel.bigImage2.sprite = Resources.Load<Sprite>("Knife/big/" + TSingleton<Global>.Singleton.m_ConfigManager.weaponConfigs[equiped].prefab + "_l");
 		weaponPanel.bigImage2.SetNativeSize();

@@ -45,23 +45,23 @@ public class UISkill_Knife_PageTab : MonoBehaviour
         }
         for (int j = 0; j < count; j++)
         {
-            GameObject gameObject = Instantiate(dot, transform);
-            gameObject.SetActive(value: true);
-            Image component = gameObject.GetComponent<Image>();
-            float x = component.rectTransform.anchoredPosition.x - (float)interval * (float)j;
-            float y = component.rectTransform.anchoredPosition.y;
-            component.rectTransform.anchoredPosition = new Vector2(x, y);
-            iconObjects.Add(component);
+            GameObject dotObject = Instantiate(dot, transform);
+            dotObject.SetActive(value: true);
+            Image dotImage = dotObject.GetComponent<Image>();
+            float x = dotImage.rectTransform.anchoredPosition.x - (float)interval * (float)j;
+            float y = dotImage.rectTransform.anchoredPosition.y;
+            dotImage.rectTransform.anchoredPosition = new Vector2(x, y);
+            iconObjects.Add(dotImage);
         }
         skill_checkedIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill");
         skill_normalIcon = Resources.Load<Sprite>("Art/dot_icon/dot_skill_0");
-        GameObject gameObject2 = Instantiate(dot, transform);
-        gameObject2.SetActive(value: true);
-        Image component2 = gameObject2.GetComponent<Image>();
-        float x2 = component2.rectTransform.anchoredPosition.x - (float)interval * (float)count;
-        float y2 = component2.rectTransform.anchoredPosition.y;
-        component2.rectTransform.anchoredPosition = new Vector2(x2, y2);
-        iconObjects.Add(component2);
+        GameObject skillDotObject = Instantiate(dot, transform);
+        skillDotObject.SetActive(value: true);
+        Image skillDotImage = skillDotObject.GetComponent<Image>();
+        float x2 = skillDotImage.rectTransform.anchoredPosition.x - (float)interval * (float)count;
+        float y2 = skillDotImage.rectTransform.anchoredPosition.y;
+        skillDotImage.rectTransform.anchoredPosition = new Vector2(x2, y2);
+        iconObjects.Add(skillDotImage);
         CloseAllDot();
         SelectType(1);
     }
@@ -74,8 +74,8 @@ public class UISkill_Knife_PageTab : MonoBehaviour
             iconObjects[typeCount].sprite = skill_checkedIcon;
             return;
         }
-        int index2 = typeCount - index;
-        iconObjects[index2].sprite = checkedIcon[index2];
+        int dotIndex = typeCount - index;
+        iconObjects[dotIndex].sprite = checkedIcon[dotIndex];
     }
 
     private void CloseAllDot()

@@ -119,7 +119,7 @@ public class UISpin : MonoBehaviour
         for (int i = 0; i < TSingleton<Global>.Singleton.m_ConfigManager.weaponConfigs.Count; i++)
         {
             WeaponConfig config = TSingleton<Global>.Singleton.m_ConfigManager.weaponConfigs[i];
-            if (config.type == 4 && TSingleton<Global>.Singleton.m_SaveManager.playerData.knifeState[i] == 0)
+            if (config.type == 4 && TSingleton<Global>.Singleton.m_SaveManager.playerData.knifeState[i] == (int)STATE_TYPE.notown)
             {
                 notOwnedKnifeIds.Add(i);
             }
@@ -148,12 +148,12 @@ public class UISpin : MonoBehaviour
         }
         
         int random = Random.Range(0, (int) allWeight);
-        int tmp = 0;
+        int cumulativeWeight = 0;
         for (int i = 0; i < TSingleton<Global>.Singleton.m_ConfigManager.spinConfig.id.Length; i++)
         {
-            tmp += first ? TSingleton<Global>.Singleton.m_ConfigManager.spinConfig.first_weight[i] :
+            cumulativeWeight += first ? TSingleton<Global>.Singleton.m_ConfigManager.spinConfig.first_weight[i] :
                 TSingleton<Global>.Singleton.m_ConfigManager.spinConfig.second_weight[i];
-            if (random < tmp)
+            if (random < cumulativeWeight)
             {
                 prize = i;
                 break;
@@ -248,7 +248,7 @@ public class UISpin : MonoBehaviour
             TSingleton<Global>.Singleton.adManager.ShowInterstitialAd();
     }
 
-    void OnAdFinish(object pram)
+    void OnAdFinish(object param)
     {
         btnSpin.SetActive(false);
         btnThanks.SetActive(false);

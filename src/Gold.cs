@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public static class Goid
+public static class Gold
 {
     static GameObject m_coinPrefab;
     /// <summary>
